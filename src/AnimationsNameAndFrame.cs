@@ -12,6 +12,11 @@ namespace XnaAnimationCreator
         private string m_FrameLabel = "";
         public string FrameLabel { get { return m_FrameLabel; } set { m_FrameLabel = value; } }
 
+        public AnimationsNameAndFrame(string animationName)
+        {
+            m_AnimationName = animationName;
+        }
+
         public AnimationsNameAndFrame(string animationName, string frameLabel)
         {
             m_AnimationName = animationName;

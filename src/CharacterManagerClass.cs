@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using XnaAnimationCreator;
-using ProjectMercury.Emitters;
 using System.Diagnostics;
 
 namespace XnaAnimationCreator

@@ -2052,7 +2052,7 @@ namespace XnaAnimationCreator
             {
                 // Reaching a spot with no ground under a climbing animation switches back to the
                 // flat walk.
-                if ((TipoPiso == EnumTipoPiso.NoHayPiso))
+                if ((TipoPiso == EnumTipoPiso.Aire))
                 {
                     Transition(ids.CAMINANDOCONSOCOTROCO, FrameNumber + 5, 10);
                 }
@@ -2179,7 +2179,7 @@ namespace XnaAnimationCreator
             }
             if (AnimationName == ids.SUBIENDOCOLINA)
             {                
-                if ((TipoPiso == EnumTipoPiso.NoHayPiso))
+                if ((TipoPiso == EnumTipoPiso.Aire))
                 {
                     Transition(ids.CAMINANDO, FrameNumber + 5, 10);
                 }

@@ -1,10 +1,6 @@
 using Microsoft.Xna.Framework; 
 using Microsoft.Xna.Framework.Graphics; 
 using Microsoft.Xna.Framework.Input; 
-using ProjectMercury; 
-using ProjectMercury.Emitters; 
-using ProjectMercury.Modifiers; 
-using ProjectMercury.Renderers; 
 
 
 namespace XnaAnimationCreator

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
 
-using ProjectMercury;
 
 using Microsoft.Xna.Framework;
 namespace XnaAnimationCreator

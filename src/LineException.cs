@@ -26,6 +26,7 @@ namespace XnaAnimationCreator
         }
 
         public idl Name { get { return _name; } }
+        string IGalveviaObject2.Name { get { return _name.ToString(); } }
 
         public bool ShouldBeDeleted
         {

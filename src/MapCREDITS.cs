@@ -16,7 +16,7 @@ namespace XnaAnimationCreator
             // hidden because there is no play on this map.
             base.Scroll = new Point(0, 0);
             base.Zoom = 1.0;
-            base.ComboMonitor.Visible = false;
+            ComboMonitor.Visible = false;
         }
 
         public void Inicializacion2()
@@ -164,7 +164,7 @@ namespace XnaAnimationCreator
                     // GetCharacter can return null, which is why the name is only set on a
                     // non-null result. The cast throws InvalidCastException if ThisGame is not a
                     // Game1.
-                    objC = base.CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -172,7 +172,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.FLAMA:
-                    objC = base.CharacterPool.GetCharacter(ids.FLAMA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.FLAMA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -180,7 +180,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.BEAM:
-                    objC = base.CharacterPool.GetCharacter(ids.BEAM, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.BEAM, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -188,7 +188,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.GRANADA:
-                    objC = base.CharacterPool.GetCharacter(ids.GRANADA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.GRANADA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -196,7 +196,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.ESTALACTITA:
-                    objC = base.CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -204,7 +204,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.CITIZEN:
-                    objC = base.CharacterPool.GetCharacter(ids.CITIZEN, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -212,7 +212,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.ENERGYBAR:
-                    objC = base.CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -220,7 +220,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.SANGRE:
-                    objC = base.CharacterPool.GetCharacter(ids.SANGRE, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.SANGRE, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -228,7 +228,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.MOTOQUERO:
-                    objC = base.CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)base.ThisGame, this,null);
+                    objC = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)base.ThisGame, this,null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -236,7 +236,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.CORNUDO:
-                    objC = base.CharacterPool.GetCharacter(ids.CORNUDO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -244,7 +244,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.PANCHO:
-                    objC = base.CharacterPool.GetCharacter(ids.PANCHO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.PANCHO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -252,7 +252,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.PENDEJO:
-                    objC = base.CharacterPool.GetCharacter(ids.PENDEJO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -260,7 +260,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.GORDA:
-                    objC = base.CharacterPool.GetCharacter(ids.GORDA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.GORDA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -268,7 +268,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.MOSTAZA:
-                    objC = base.CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -276,7 +276,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.PEDO:
-                    objC = base.CharacterPool.GetCharacter(ids.PEDO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.PEDO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -284,7 +284,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.PECERA:
-                    objC = base.CharacterPool.GetCharacter(ids.PECERA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.PECERA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -292,7 +292,7 @@ namespace XnaAnimationCreator
                     break;
                 
                 case ids.BONUS:
-                    objC = base.CharacterPool.GetCharacter(ids.BONUS, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.BONUS, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = Nombre;
@@ -324,7 +324,7 @@ namespace XnaAnimationCreator
             switch (Clase)
             {
             case ids.BILLYFLAME:
-                objC = base.CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -332,7 +332,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.FLAMA:
-                objC = base.CharacterPool.GetCharacter(ids.FLAMA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.FLAMA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -340,7 +340,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.BEAM:
-                objC = base.CharacterPool.GetCharacter(ids.BEAM, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.BEAM, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -348,7 +348,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.GRANADA:
-                objC = base.CharacterPool.GetCharacter(ids.GRANADA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.GRANADA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -356,7 +356,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.ESTALACTITA:
-                objC = base.CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -364,7 +364,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.CITIZEN:
-                objC = base.CharacterPool.GetCharacter(ids.CITIZEN, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -372,7 +372,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.ENERGYBAR:
-                objC = base.CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -380,7 +380,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.SANGRE:
-                objC = base.CharacterPool.GetCharacter(ids.SANGRE, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.SANGRE, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -388,7 +388,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.MOTOQUERO:
-                objC = base.CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -396,7 +396,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.CORNUDO:
-                objC = base.CharacterPool.GetCharacter(ids.CORNUDO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -404,7 +404,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.PANCHO:
-                objC = base.CharacterPool.GetCharacter(ids.PANCHO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.PANCHO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -412,7 +412,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.PENDEJO:
-                objC = base.CharacterPool.GetCharacter(ids.PENDEJO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -420,7 +420,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.GORDA:
-                objC = base.CharacterPool.GetCharacter(ids.GORDA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.GORDA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -428,7 +428,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.MOSTAZA:
-                objC = base.CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -436,7 +436,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.PEDO:
-                objC = base.CharacterPool.GetCharacter(ids.PEDO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.PEDO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -444,7 +444,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.PECERA:
-                objC = base.CharacterPool.GetCharacter(ids.PECERA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.PECERA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -452,7 +452,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.BONUS:
-                objC = base.CharacterPool.GetCharacter(ids.BONUS, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.BONUS, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = Nombre;
@@ -493,7 +493,7 @@ namespace XnaAnimationCreator
             switch (Clase)
             {
                 case ids.BILLYFLAME:
-                    objC = base.CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -501,7 +501,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.FLAMA:
-                    objC = base.CharacterPool.GetCharacter(ids.FLAMA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.FLAMA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -509,7 +509,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.BEAM:
-                    objC = base.CharacterPool.GetCharacter(ids.BEAM, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.BEAM, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -517,7 +517,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.GRANADA:
-                    objC = base.CharacterPool.GetCharacter(ids.GRANADA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.GRANADA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -525,7 +525,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.ESTALACTITA:
-                    objC = base.CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -533,7 +533,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.CITIZEN:
-                    objC = base.CharacterPool.GetCharacter(ids.CITIZEN, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -541,7 +541,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.ENERGYBAR:
-                    objC = base.CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -549,7 +549,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.SANGRE:
-                    objC = base.CharacterPool.GetCharacter(ids.SANGRE, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.SANGRE, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -557,7 +557,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.MOTOQUERO:
-                    objC = base.CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -565,7 +565,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.CORNUDO:
-                    objC = base.CharacterPool.GetCharacter(ids.CORNUDO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -573,7 +573,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.PANCHO:
-                    objC = base.CharacterPool.GetCharacter(ids.PANCHO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.PANCHO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -581,7 +581,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.PENDEJO:
-                    objC = base.CharacterPool.GetCharacter(ids.PENDEJO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -589,7 +589,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.GORDA:
-                    objC = base.CharacterPool.GetCharacter(ids.GORDA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.GORDA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -597,7 +597,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.MOSTAZA:
-                    objC = base.CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -605,7 +605,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.PEDO:
-                    objC = base.CharacterPool.GetCharacter(ids.PEDO, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.PEDO, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -613,7 +613,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.PECERA:
-                    objC = base.CharacterPool.GetCharacter(ids.PECERA, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.PECERA, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -621,7 +621,7 @@ namespace XnaAnimationCreator
                     break;
 
                 case ids.BONUS:
-                    objC = base.CharacterPool.GetCharacter(ids.BONUS, (Game1)base.ThisGame, this, null);
+                    objC = CharacterPool.GetCharacter(ids.BONUS, (Game1)base.ThisGame, this, null);
                     if (objC != null)
                     {
                         objC.Nombre = str;
@@ -655,7 +655,7 @@ namespace XnaAnimationCreator
             switch (Clase)
             {
             case ids.BILLYFLAME:
-                objC = base.CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -663,7 +663,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.FLAMA:
-                objC = base.CharacterPool.GetCharacter(ids.FLAMA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.FLAMA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -671,7 +671,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.BEAM:
-                objC = base.CharacterPool.GetCharacter(ids.BEAM, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.BEAM, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -679,7 +679,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.GRANADA:
-                objC = base.CharacterPool.GetCharacter(ids.GRANADA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.GRANADA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -687,7 +687,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.ESTALACTITA:
-                objC = base.CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -695,7 +695,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.CITIZEN:
-                objC = base.CharacterPool.GetCharacter(ids.CITIZEN, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -703,7 +703,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.ENERGYBAR:
-                objC = base.CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -711,7 +711,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.SANGRE:
-                objC = base.CharacterPool.GetCharacter(ids.SANGRE, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.SANGRE, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -719,7 +719,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.MOTOQUERO:
-                objC = base.CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -727,7 +727,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.CORNUDO:
-                objC = base.CharacterPool.GetCharacter(ids.CORNUDO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -735,7 +735,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.PANCHO:
-                objC = base.CharacterPool.GetCharacter(ids.PANCHO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.PANCHO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -743,7 +743,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.PENDEJO:
-                objC = base.CharacterPool.GetCharacter(ids.PENDEJO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -751,7 +751,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.GORDA:
-                objC = base.CharacterPool.GetCharacter(ids.GORDA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.GORDA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -759,7 +759,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.MOSTAZA:
-                objC = base.CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -767,7 +767,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.PEDO:
-                objC = base.CharacterPool.GetCharacter(ids.PEDO, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.PEDO, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -775,7 +775,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.PECERA:
-                objC = base.CharacterPool.GetCharacter(ids.PECERA, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.PECERA, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;
@@ -783,7 +783,7 @@ namespace XnaAnimationCreator
                 break;
 
             case ids.BONUS:
-                objC = base.CharacterPool.GetCharacter(ids.BONUS, (Game1)base.ThisGame, this, parentCharacter);
+                objC = CharacterPool.GetCharacter(ids.BONUS, (Game1)base.ThisGame, this, parentCharacter);
                 if (objC != null)
                 {
                     objC.Nombre = str;

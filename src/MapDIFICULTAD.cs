@@ -31,7 +31,7 @@ namespace XnaAnimationCreator
         {
             Scroll = new Point(0, 0);
             Zoom = 1;
-            this.ComboMonitor.Visible = false;
+            ComboMonitor.Visible = false;
         }
 
         public void Inicializacion2()
@@ -47,7 +47,7 @@ namespace XnaAnimationCreator
         public void FillScoreAntesDeLlamarAMapa(int list)
         {
             if (SaveGameClass.TopScores != null)
-                SaveGameClass.TopScores.FillAllScoresIntArray(list, this.ComboMonitor.AllRankings);
+                SaveGameClass.TopScores.FillAllScoresIntArray(list, ComboMonitor.AllRankings);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace XnaAnimationCreator
                 {
                     // The tutorial loads without filling a score table, so AllRankings keeps
                     // whatever it held before.
-                    this.ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Tutorial;
+                    ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Tutorial;
                     Juego.Get.LoadMap("tutorial");
                 }
 
@@ -112,7 +112,7 @@ namespace XnaAnimationCreator
                     // back row have no trial check here.
                     if (!Guide.IsTrialMode)
                     {
-                        this.ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Easy;
+                        ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Easy;
                         // The scores are filled before LoadMap so the level starts with the Easy
                         // table already in ComboMonitor. Easy, Medium and Hard all load the same
                         // map and differ only in Dificultad and the score index.
@@ -126,7 +126,7 @@ namespace XnaAnimationCreator
                 {
                     if (!Guide.IsTrialMode)
                     {
-                        this.ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Medium;
+                        ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Medium;
                         // Score index 1 belongs to Medium. This pairing must stay in step with the
                         // Dificultad set just above.
                         FillScoreAntesDeLlamarAMapa(1);
@@ -137,7 +137,7 @@ namespace XnaAnimationCreator
 
                 else if (_op == 3)
                 {
-                    this.ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Hard;
+                    ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Hard;
                     // Score index 2 belongs to Hard.
                     FillScoreAntesDeLlamarAMapa(2);
                     Juego.Get.LoadMap("NIVEL2");

@@ -624,7 +624,7 @@ namespace XnaAnimationCreator
             Zoom = 1; 
 
             // The combo display is hidden here because it means nothing on this screen.
-            this.ComboMonitor.Visible = false;
+            ComboMonitor.Visible = false;
 
             // Each medal is shown only when the matching save flag is set; the element names must
             // match the map file exactly or Element gets no match.

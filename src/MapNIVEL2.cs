@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
-using XnaParticleThing;
-using XnaImage2D;
 
 namespace XnaAnimationCreator
 {
@@ -910,92 +908,92 @@ namespace XnaAnimationCreator
             switch (Clase)
             {
                 case ids.BILLYFLAME:
-                    chr = this.CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.FLAMA:
-                    chr = this.CharacterPool.GetCharacter(ids.FLAMA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.FLAMA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.BEAM:
-                    chr = this.CharacterPool.GetCharacter(ids.BEAM, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.BEAM, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.GRANADA:
-                    chr = this.CharacterPool.GetCharacter(ids.GRANADA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.GRANADA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.ESTALACTITA:
-                    chr = this.CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.CITIZEN:
-                    chr = this.CharacterPool.GetCharacter(ids.CITIZEN, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.ENERGYBAR:
-                    chr = this.CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.SANGRE:
-                    chr = this.CharacterPool.GetCharacter(ids.SANGRE, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.SANGRE, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.MOTOQUERO:
-                    chr = this.CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.CORNUDO:
-                    chr = this.CharacterPool.GetCharacter(ids.CORNUDO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PANCHO:
-                    chr = this.CharacterPool.GetCharacter(ids.PANCHO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PANCHO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PENDEJO:
-                    chr = this.CharacterPool.GetCharacter(ids.PENDEJO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.GORDA:
-                    chr = this.CharacterPool.GetCharacter(ids.GORDA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.GORDA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.MOSTAZA:
-                    chr = this.CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PEDO:
-                    chr = this.CharacterPool.GetCharacter(ids.PEDO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PEDO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PECERA:
-                    chr = this.CharacterPool.GetCharacter(ids.PECERA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PECERA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.BONUS:
-                    chr = this.CharacterPool.GetCharacter(ids.BONUS, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.BONUS, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PARTECUERPO:
-                    chr = this.CharacterPool.GetCharacter(ids.PARTECUERPO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PARTECUERPO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
@@ -1022,92 +1020,92 @@ namespace XnaAnimationCreator
             switch (Clase)
             {
                 case ids.BILLYFLAME:
-                    chr = this.CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.FLAMA:
-                    chr = this.CharacterPool.GetCharacter(ids.FLAMA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.FLAMA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.BEAM:
-                    chr = this.CharacterPool.GetCharacter(ids.BEAM, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.BEAM, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.GRANADA:
-                    chr = this.CharacterPool.GetCharacter(ids.GRANADA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.GRANADA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.ESTALACTITA:
-                    chr = this.CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.CITIZEN:
-                    chr = this.CharacterPool.GetCharacter(ids.CITIZEN, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.ENERGYBAR:
-                    chr = this.CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.SANGRE:
-                    chr = this.CharacterPool.GetCharacter(ids.SANGRE, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.SANGRE, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.MOTOQUERO:
-                    chr = this.CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.CORNUDO:
-                    chr = this.CharacterPool.GetCharacter(ids.CORNUDO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PANCHO:
-                    chr = this.CharacterPool.GetCharacter(ids.PANCHO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PANCHO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PENDEJO:
-                    chr = this.CharacterPool.GetCharacter(ids.PENDEJO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.GORDA:
-                    chr = this.CharacterPool.GetCharacter(ids.GORDA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.GORDA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.MOSTAZA:
-                    chr = this.CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PEDO:
-                    chr = this.CharacterPool.GetCharacter(ids.PEDO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PEDO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PECERA:
-                    chr = this.CharacterPool.GetCharacter(ids.PECERA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PECERA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.BONUS:
-                    chr = this.CharacterPool.GetCharacter(ids.BONUS, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.BONUS, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PARTECUERPO:
-                    chr = this.CharacterPool.GetCharacter(ids.PARTECUERPO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PARTECUERPO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
@@ -1139,92 +1137,92 @@ namespace XnaAnimationCreator
             switch (Clase)
             {
                 case ids.BILLYFLAME:
-                    chr = this.CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.FLAMA:
-                    chr = this.CharacterPool.GetCharacter(ids.FLAMA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.FLAMA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.BEAM:
-                    chr = this.CharacterPool.GetCharacter(ids.BEAM, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.BEAM, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.GRANADA:
-                    chr = this.CharacterPool.GetCharacter(ids.GRANADA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.GRANADA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.ESTALACTITA:
-                    chr = this.CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.CITIZEN:
-                    chr = this.CharacterPool.GetCharacter(ids.CITIZEN, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.ENERGYBAR:
-                    chr = this.CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.SANGRE:
-                    chr = this.CharacterPool.GetCharacter(ids.SANGRE, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.SANGRE, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.MOTOQUERO:
-                    chr = this.CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.CORNUDO:
-                    chr = this.CharacterPool.GetCharacter(ids.CORNUDO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PANCHO:
-                    chr = this.CharacterPool.GetCharacter(ids.PANCHO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PANCHO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PENDEJO:
-                    chr = this.CharacterPool.GetCharacter(ids.PENDEJO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.GORDA:
-                    chr = this.CharacterPool.GetCharacter(ids.GORDA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.GORDA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.MOSTAZA:
-                    chr = this.CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PEDO:
-                    chr = this.CharacterPool.GetCharacter(ids.PEDO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PEDO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PECERA:
-                    chr = this.CharacterPool.GetCharacter(ids.PECERA, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PECERA, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.BONUS:
-                    chr = this.CharacterPool.GetCharacter(ids.BONUS, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.BONUS, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PARTECUERPO:
-                    chr = this.CharacterPool.GetCharacter(ids.PARTECUERPO, (Game1)this.ThisGame, this, Parent);
+                    chr = CharacterPool.GetCharacter(ids.PARTECUERPO, (Game1)this.ThisGame, this, Parent);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
@@ -1252,92 +1250,92 @@ namespace XnaAnimationCreator
             switch (Clase)
             {
                 case ids.BILLYFLAME:
-                    chr = this.CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.FLAMA:
-                    chr = this.CharacterPool.GetCharacter(ids.FLAMA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.FLAMA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.BEAM:
-                    chr = this.CharacterPool.GetCharacter(ids.BEAM, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.BEAM, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.GRANADA:
-                    chr = this.CharacterPool.GetCharacter(ids.GRANADA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.GRANADA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.ESTALACTITA:
-                    chr = this.CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.CITIZEN:
-                    chr = this.CharacterPool.GetCharacter(ids.CITIZEN, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.ENERGYBAR:
-                    chr = this.CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.SANGRE:
-                    chr = this.CharacterPool.GetCharacter(ids.SANGRE, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.SANGRE, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.MOTOQUERO:
-                    chr = this.CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.CORNUDO:
-                    chr = this.CharacterPool.GetCharacter(ids.CORNUDO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PANCHO:
-                    chr = this.CharacterPool.GetCharacter(ids.PANCHO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PANCHO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PENDEJO:
-                    chr = this.CharacterPool.GetCharacter(ids.PENDEJO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.GORDA:
-                    chr = this.CharacterPool.GetCharacter(ids.GORDA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.GORDA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.MOSTAZA:
-                    chr = this.CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PEDO:
-                    chr = this.CharacterPool.GetCharacter(ids.PEDO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PEDO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PECERA:
-                    chr = this.CharacterPool.GetCharacter(ids.PECERA, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PECERA, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.BONUS:
-                    chr = this.CharacterPool.GetCharacter(ids.BONUS, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.BONUS, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;
                 case ids.PARTECUERPO:
-                    chr = this.CharacterPool.GetCharacter(ids.PARTECUERPO, (Game1)this.ThisGame, this, parentCharacter);
+                    chr = CharacterPool.GetCharacter(ids.PARTECUERPO, (Game1)this.ThisGame, this, parentCharacter);
                     if (chr != null)
                         chr.Nombre = Nombre;
                     break;

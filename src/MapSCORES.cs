@@ -3,9 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using ProjectMercury;
 using System.Xml.Serialization;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.GamerServices;
 using System.Globalization;
 
@@ -71,7 +69,7 @@ namespace XnaAnimationCreator
             _curList = 0;
             SaveGameClass.StartDataSync();
 
-            this.ComboMonitor.Visible = false;
+            ComboMonitor.Visible = false;
 
             for (int i = 0; i < _sli.Length; i++)
             {

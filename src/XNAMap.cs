@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.IO;
-using ProjectMercury; 
 using System.Globalization;
 using System.Linq;
 using Microsoft.Xna.Framework.Input; 

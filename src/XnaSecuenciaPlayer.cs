@@ -390,7 +390,7 @@ namespace XnaAnimationCreator
                      if(chr.GrabbedCharacter != null)
                     if(linea.Is(chr.GrabLineToFollow))
                         chr.GrabbedCharacter.Draw(spriteBatch);
-                    if (linea.Contenido != Linea.TipoDeContenido.NINGUNO)
+                    if (linea.Contenido != Linea.TipoDeContenido.Ninguno)
                     {
                         Texture2D t = null;
                         SpriteClass s = null;
@@ -428,7 +428,7 @@ namespace XnaAnimationCreator
                             s = Frame.PaletaDeSprites.SpriteArray[linea.NombreDeSpriteCargada];
                         else if (linea.Contenido == Linea.TipoDeContenido.SpriteAnim)
                             s = Frame.PaletaDeSprites.AnimArray[linea.NombreDeAnimacionCargada].GetKeyFrameNumber((int)linea.CurrentFrame);
-                        if (linea.Contenido != Linea.TipoDeContenido.NINGUNO)
+                        if (linea.Contenido != Linea.TipoDeContenido.Ninguno)
                             t = Frame.PaletaDeSprites.GetTextFromSprite(s).Textura2D;
 
                         float rads = 0;
@@ -552,7 +552,7 @@ namespace XnaAnimationCreator
             foreach (Linea linea in LinOrderByZ)
             {
 
-                if (linea.Contenido == Linea.TipoDeContenido.NINGUNO)
+                if (linea.Contenido == Linea.TipoDeContenido.Ninguno)
                     continue;
 
                 p1 = linea.Inicio;
