@@ -63,9 +63,7 @@ namespace XnaAnimationCreator
 
 		public void WriteInfoInFileBinary(System.IO.BinaryWriter w)
 		{
-			// The count written is one less than the number of entries, but ReadInfoFromFileBinary
-			// reads it as the number of entries, so a file written here loads one pair short.
-			w.Write(_count - 1);
+			w.Write(_count);
 			foreach (string Nombre in _dicSI.Keys)
 			{
 				w.Write(Nombre);

@@ -1,0 +1,47 @@
+using System.IO;
+using Xunit;
+
+namespace XnaAnimationCreator.Tests
+{
+    public class CollectionsTests
+    {
+        [Fact]
+        public void TraductorNameTableWrittenAndReadBackKeepsEveryPair()
+        {
+            TraductorClass t = new TraductorClass();
+            t.Add("quieto");
+            t.Add("caminando");
+            t.Add("quieto");
+            MemoryStream ms = new MemoryStream();
+            t.WriteInfoInFileBinary(new BinaryWriter(ms));
+            ms.Position = 0;
+            TraductorClass leido = new TraductorClass();
+            leido.ReadInfoFromFileBinary(new BinaryReader(ms));
+            Assert.Equal(0, leido.GetId("QUIETO"));
+            Assert.Equal("caminando", leido.GetString(1));
+            Assert.False(leido.Exists(2));
+        }
+
+        [Fact]
+        public void InventoryItemsWrittenAndReadBackComeBackByName()
+        {
+            GalveviaCollection<InventoryItem> items = new GalveviaCollection<InventoryItem>();
+            items.Add(new InventoryItem("llave", "nota", "paleta", "sprite", true, "hola"));
+            items.Add(new InventoryItem("mapa", "", "paleta", "sprite2", false, ""));
+            StringWriter w = new StringWriter();
+            items.WriteInfoInFile(w, "ITEMS");
+            GalveviaCollection<InventoryItem> leidos = new GalveviaCollection<InventoryItem>();
+            leidos.ReadInfoFromFile(new StringReader(w.ToString()), "ITEMS");
+            Assert.Equal(2, leidos.Count);
+            Assert.True(leidos["MAPA"].NombreSprite == "SPRITE2" && !leidos["MAPA"].PlayerStartsWithItem);
+            Assert.True(leidos.Exist("llave"));
+        }
+
+        [Fact]
+        public void GetIdsFindsAFlagNameWhateverItsCaseAndRefusesAnUnknownOne()
+        {
+            Assert.Equal(ids.STARTMENUSELECTOR, TraductorClass.GetIds(" startmenuselector "));
+            Assert.ThrowsAny<System.Exception>(() => TraductorClass.GetIds("NOFLAG"));
+        }
+    }
+}
