@@ -170,6 +170,7 @@ namespace XnaAnimationCreator
 		/// <returns></returns>
 		public string AbrirBinario(string FileName)
 		{
+			FileName = FileName.Replace('\\', '/');
 			StreamReader s2 = null;
 			if (File.Exists(FileName))
 			{

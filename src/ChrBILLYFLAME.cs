@@ -42,6 +42,7 @@ namespace XnaAnimationCreator
         public int Granadas { get { return ComboMonitor.GranadasCount; } set { ComboMonitor.GranadasCount = value; } }
         public int Corridas { get { return ComboMonitor.CorridaCount; } set { ComboMonitor.CorridaCount = value; } }
         public int Disparos { get { return ComboMonitor.BeamsCount; } set { ComboMonitor.BeamsCount = value; } }
+        public Vibrator Vibrator = new Vibrator();
         
         private void ClearKeysMemory()
         {

@@ -54,9 +54,8 @@ namespace XnaAnimationCreator
                     Juego.Get.LoadMap("medals");
                     break;
                 case ComboMonitor.enumNextAction.restart:
-                    // The restart choice always loads "nivel2", whatever level the player came
-                    // from.
-                    Juego.Get.LoadMap("nivel2");
+                    // The restart choice goes back to the level the player came from.
+                    Juego.Get.LoadMap(ComboMonitor.Dificultad == ComboMonitor.enumDificultad.Tutorial ? "tutorial" : "nivel2");
                     break;
                 case ComboMonitor.enumNextAction.exit:
                     // The exit flag is set only inside the callback, so the game ends after the

@@ -189,10 +189,11 @@ namespace XnaAnimationCreator
         {
             bool pasa = false;
             _traductor = new TraductorClass();
+            FileName = FileName.Replace('\\', '/');
 
-            if (File.Exists("PALETAS\\" + Path.GetFileName(FileName)))
+            if (File.Exists("PALETAS/" + Path.GetFileName(FileName)))
             {
-                PaletaFileName = "PALETAS\\" + Path.GetFileName(FileName);
+                PaletaFileName = "PALETAS/" + Path.GetFileName(FileName);
                 FileName = PaletaFileName;
                 pasa = true;
             }

@@ -112,6 +112,7 @@ namespace XnaAnimationCreator
         /// </summary>
         public void ReadFromFile(string fileName)
         {
+            fileName = fileName.Replace('\\', '/');
             TextReader reader = null;
 
             reader = new StreamReader(fileName);

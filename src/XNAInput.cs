@@ -29,6 +29,7 @@ namespace XnaAnimationCreator
         public static PadInfo VP2;
 
         public static KeyboardState _lastks;
+        static KeyboardAssignationClass _teclas = new KeyboardAssignationClass();
 
         public static bool VP1Asigned = false;
         public static bool VP2Asigned = false;
@@ -148,6 +149,7 @@ namespace XnaAnimationCreator
             ClearPadInfo(ref P4);
 
             FillP(PlayerIndex.One, ref _lastP1, ref P1);
+            FillK(Keyboard.GetState(), ref P1);
             FillP(PlayerIndex.Two, ref _lastP2, ref P2);
             FillP(PlayerIndex.Three, ref _lastP3, ref P3);
             FillP(PlayerIndex.Four, ref _lastP4, ref P4);
@@ -244,6 +246,33 @@ namespace XnaAnimationCreator
             // change.
             lastState = state;
 
+        }
+
+        /// <summary>
+        /// Adds the keyboard to a pad: the default KeyboardAssignationClass keys, plus Enter for
+        /// Start, with press edges against _lastks. The keyboard counts as a connected pad.
+        /// </summary>
+        public static void FillK(KeyboardState ks, ref PadInfo p)
+        {
+            Tecla(ks, _teclas.Jump, ref p.A, ref p.AH);
+            Tecla(ks, _teclas.Atack, ref p.X, ref p.XH);
+            Tecla(ks, _teclas.Secondary, ref p.LB, ref p.LBH);
+            Tecla(ks, _teclas.Button1, ref p.B, ref p.BH);
+            Tecla(ks, _teclas.Button2, ref p.Y, ref p.YH);
+            Tecla(ks, _teclas.Button3, ref p.RB, ref p.RBH);
+            Tecla(ks, _teclas.Up, ref p.Up, ref p.UpH);
+            Tecla(ks, _teclas.Down, ref p.Down, ref p.DownH);
+            Tecla(ks, _teclas.Left, ref p.Left, ref p.LeftH);
+            Tecla(ks, _teclas.Right, ref p.Right, ref p.RightH);
+            Tecla(ks, Keys.Enter, ref p.Start, ref p.StartH);
+            p.IsConnected = true;
+            _lastks = ks;
+        }
+
+        static void Tecla(KeyboardState ks, Keys k, ref bool pulsada, ref bool apretada)
+        {
+            pulsada |= ks.IsKeyDown(k) && _lastks.IsKeyUp(k);
+            apretada |= ks.IsKeyDown(k);
         }
 
        

@@ -182,6 +182,7 @@ namespace XnaAnimationCreator
         public Point ScreenCenter { get { return XnaDisplay.ScreenCenter; } }
 
         public ScrollManagerClass ScrollManager { get; set; }
+        public Particles Particles { get; } = new Particles();
         
         public Game ThisGame { get; set; }
 
@@ -651,6 +652,7 @@ namespace XnaAnimationCreator
         /// </summary>
         public string OpenMap(string FileName)
         {
+            FileName = FileName.Replace('\\', '/');
             if (!File.Exists(FileName)) throw new Exception("El mapa " + FileName + " no existe");
             
             // Clear must run first because it resets the sprite palette, flags, elements and

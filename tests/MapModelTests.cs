@@ -117,13 +117,13 @@ namespace XnaAnimationCreator.Tests
         [NeedsDisplayFact]
         public void PickingHitsOpaquePixelsOfTheNearestElement()
         {
-            using (Game game = new Game())
+            GameThread.Run(game =>
             {
-                GraphicsDeviceManager gdm = new GraphicsDeviceManager(game);
-                ((IGraphicsDeviceManager)gdm).CreateDevice();
+                ContentManager content = game.Content;
                 game.Content = new MitadOpaca(game);
                 _map.PaletaSprites.Imagenes = new ListaDeTexturas(game, "");
                 _map.PaletaSprites.Imagenes.CargarTextura("TESTIMG", 0);
+                game.Content = content;
                 MapElement roca = _map.Element("ROCA"), fuego = _map.Element("FUEGO");
 
                 Assert.True(roca.HitTest(new Vector2(102, 205)));
@@ -135,7 +135,7 @@ namespace XnaAnimationCreator.Tests
                 Assert.Null(_map.GetElementAtScreenPoint(new Point(110, 203)));
                 fuego.AnimFrame = 1;
                 Assert.Same(roca, _map.GetElementAtScreenPoint(new Point(105, 203)));
-            }
+            });
         }
 
         private class MitadOpaca : ContentManager
