@@ -42,7 +42,15 @@ namespace XnaAnimationCreator
             XnaGeneral.Fonts["ARIAL"] = Content.Load<SpriteFont>("ARIAL");
             XnaGeneral.Fonts["DIALOG"] = Content.Load<SpriteFont>("DIALOG");
             SaveGameClass.SyncManager = new SpynDoctor.OnlineDataSyncManager();
+            // One manager checks the hits between the characters of whichever map is loaded.
+            juego.GameManager = new GameManagerClass(null, spriteBatch, null);
             juego.LoadContent();
+            // ComboMonitor draws every energy bar, and the counters beside the player's, with this one bar.
+            ComboMonitor.EnergyBar = new CEnergyBar();
+            ComboMonitor.EnergyBar.CharBarra = new ChrENERGYBAR(this, juego.MapaCargado, null);
+            ComboMonitor.EnergyBar.LineaMovil = idl.LINEA1;
+            foreach (ids clase in new ids[] { ids.BILLYFLAME, ids.CITIZEN, ids.CORNUDO, ids.GORDA, ids.MOTOQUERO, ids.PANCHO, ids.PENDEJO })
+                ComboMonitor.SecEnergyParaClase[clase] = clase;
         }
 
         /// <summary>

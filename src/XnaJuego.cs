@@ -98,6 +98,7 @@ namespace XnaAnimationCreator
             // OnLoad runs before the main character is read, so the character comes from the map
             // in its loaded state.
             m_mapaCargado = XnaGeneral.GetMap(nombre);
+            GameManager = m_gameManager;
             m_mapaCargado.OnLoad();
             m_charPrincipal = m_mapaCargado.GetCharacterPrincipal();
             m_scroll = m_mapaCargado.ScrollManager;
