@@ -116,14 +116,11 @@ namespace XnaAnimationCreator.Tests
                 gorda.FaceLeft = true;
                 gorda.Position = new Point(billy.Position.X + 90, billy.Position.Y);
                 double before = gorda.Energy;
-                // Nothing in the game gives the map a GameManager yet, so the check runs here as GameManagerClass.Update would.
-                CharacterManagerClass hits = new CharacterManagerClass(new GameManagerClass());
                 for (int frame = 0; frame < 30 && gorda.Energy == before; frame++)
                 {
                     XNAInput.VP1 = new XNAInput.PadInfo { IsConnected = true, LB = frame == 0, X = frame == 2 };
                     XnaGeneral.GameTime = new GameTime(TimeSpan.FromSeconds(frame / 60.0), TimeSpan.FromSeconds(1 / 60.0));
                     Juego.Get.Update(XnaGeneral.GameTime);
-                    hits.UpdateCharacters(XnaGeneral.GameTime);
                 }
                 Assert.Equal(ids.COMBOS1, billy.NombreSecuenciaActual);
                 Assert.True(gorda.Energy < before);
