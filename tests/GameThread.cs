@@ -28,6 +28,15 @@ namespace XnaAnimationCreator.Tests
         static readonly BlockingCollection<Action> _cola = new BlockingCollection<Action>();
         static Game1 _game;
 
+        /// <summary>
+        /// Saves made by the tests go to a folder of their own, not to the user's.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void SaveFolder()
+        {
+            Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", Path.Combine(Path.GetTempPath(), "xnatests-" + Environment.ProcessId));
+        }
+
         static GameThread()
         {
             new Thread(() => { foreach (Action a in _cola.GetConsumingEnumerable()) a(); }) { IsBackground = true }.Start();
@@ -44,7 +53,6 @@ namespace XnaAnimationCreator.Tests
                     {
                         if (_game == null)
                         {
-                            Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", Path.Combine(Path.GetTempPath(), "xnatests-" + Environment.ProcessId));
                             _game = new Game1();
                             _game.RunOneFrame();
                         }

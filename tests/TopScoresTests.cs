@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Storage;
 using SpynDoctor;
 using Xunit;
 
@@ -100,38 +99,29 @@ namespace XnaAnimationCreator.Tests
         }
 
         [Fact]
-        public void FileWrittenThroughAStorageContainerIsReadBack()
+        public void ScoresAndAMedalSavedThroughSaveGameClassLoadBackInOrder()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "xnastorage" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", dir);
-            try
-            {
-                StorageDevice device = StorageDevice.EndShowSelector(StorageDevice.BeginShowSelector(PlayerIndex.One, null, null));
-                Func<StorageContainer> open = () =>
-                {
-                    IAsyncResult result = device.BeginOpenContainer("StorageDemo", null, null);
-                    result.AsyncWaitHandle.WaitOne();
-                    StorageContainer container = device.EndOpenContainer(result);
-                    result.AsyncWaitHandle.Close();
-                    return container;
-                };
-                StorageContainer c = open();
-                Assert.False(c.FileExists("a.sav"));
-                using (BinaryWriter w = new BinaryWriter(c.CreateFile("a.sav")))
-                    w.Write(1234);
-                c.Dispose();
-                c = open();
-                Assert.True(c.FileExists("a.sav"));
-                using (BinaryReader r = new BinaryReader(c.OpenFile("a.sav", FileMode.Open)))
-                    Assert.Equal(1234, r.ReadInt32());
-                c.Dispose();
-                Assert.True(File.Exists(Path.Combine(dir, "StorageDemo", "a.sav")));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XNA_STORAGE_DIR", null);
-                Directory.Delete(dir, true);
-            }
+            Action frames = () => { for (int i = 0; i < 3; i++) SaveGameClass.Update(); };
+            SaveGameClass.SyncManager = new OnlineDataSyncManager();
+            SaveGameClass.StopDataSync();
+            SaveGameClass.OpenGame(PlayerIndex.One);
+            frames();
+            SaveGameClass.SaveScore(2, new TopScoreEntry("me", int.MaxValue - 1, 2));
+            SaveGameClass.SaveScore(2, new TopScoreEntry("you", int.MaxValue, 5));
+            SaveGameClass.MedalHard = true;
+            SaveGameClass.SaveGame();
+            frames();
+            Assert.True(File.Exists(Path.Combine(Environment.GetEnvironmentVariable("XNA_STORAGE_DIR"), "StorageDemo", SaveGameClass.SAVE_FILE_NAME)));
+
+            // As a new run: nothing in memory until the save is opened again.
+            SaveGameClass.StopDataSync();
+            SaveGameClass.MedalHard = false;
+            SaveGameClass.OpenGame(PlayerIndex.One);
+            frames();
+            TopScoreEntry[] page = new TopScoreEntry[13];
+            SaveGameClass.TopScores.fillPageFromFullList(2, 0, page);
+            Assert.Equal(new[] { "you", "me" }, new[] { page[0].Gamertag, page[1].Gamertag });
+            Assert.True(SaveGameClass.MedalHard);
         }
     }
 }
