@@ -92,6 +92,7 @@ namespace XnaAnimationCreator
             chr.Energy = 100;
             chr.GotoAnim(ids.QUIETOCONSOCOTROCO, ids.START);
             chr.Muerto = false;
+            ComboMonitor.CharPrincipal = chr;
 
             // The opening banner shows for 119 frames and is cleared on the 120th, because the
             // counter is decremented before it is tested.

@@ -55,6 +55,7 @@ namespace XnaAnimationCreator
             Billy.Energy = 100;
             Billy.GotoAnim(ids.QUIETOCONSOCOTROCO, ids.START);
             Billy.Muerto = false;
+            ComboMonitor.CharPrincipal = Billy;
             _showPropaganda = false;
             _comboHelp = true;
 

@@ -20,21 +20,21 @@ namespace XnaAnimationCreator
             public int Vida, VidaTotal;
         }
 
-        // Colour, particles per trigger, speed in pixels per frame, life in frames.
-        static readonly Dictionary<string, (Color Color, int Cantidad, float Velocidad, int Vida)> _efectos = new Dictionary<string, (Color, int, float, int)>
+        // Colour, particles per trigger, speed in pixels per frame, life in frames, upward drift in pixels per frame.
+        static readonly Dictionary<string, (Color Color, int Cantidad, float Velocidad, int Vida, float Subida)> _efectos = new Dictionary<string, (Color, int, float, int, float)>
         {
-            { "BasicExplosionBlue", (Color.DeepSkyBlue, 40, 4f, 30) },
-            { "BasicSmokePlume", (Color.Gray, 1, 0.6f, 90) },
-            { "billyestelaleft", (Color.OrangeRed, 3, 1f, 15) },
-            { "billyestelaRight", (Color.OrangeRed, 3, 1f, 15) },
-            { "campfire", (Color.Orange, 2, 1f, 40) },
-            { "MOSTAZA", (Color.Yellow, 4, 2f, 20) },
-            { "mostazaExplosion", (Color.Gold, 40, 4f, 30) },
-            { "PEDO", (Color.OliveDrab, 10, 1f, 45) },
-            { "quararelWaterJet", (Color.LightBlue, 6, 3f, 20) },
-            { "startrail", (Color.White, 2, 1f, 20) },
-            { "WaterJet", (Color.CornflowerBlue, 6, 3f, 20) },
-            { "WaterJet2", (Color.Blue, 6, 3f, 20) },
+            { "BasicExplosionBlue", (Color.DeepSkyBlue, 40, 4f, 30, 0f) },
+            { "BasicSmokePlume", (Color.Gray, 1, 0.6f, 90, 1.2f) },
+            { "billyestelaleft", (Color.OrangeRed, 3, 1f, 15, 0f) },
+            { "billyestelaRight", (Color.OrangeRed, 3, 1f, 15, 0f) },
+            { "campfire", (Color.Orange, 2, 1f, 40, 1.5f) },
+            { "MOSTAZA", (Color.Yellow, 4, 2f, 20, 0f) },
+            { "mostazaExplosion", (Color.Gold, 40, 4f, 30, 0f) },
+            { "PEDO", (Color.OliveDrab, 10, 1f, 45, 0f) },
+            { "quararelWaterJet", (Color.LightBlue, 6, 3f, 20, 0f) },
+            { "startrail", (Color.White, 2, 1f, 20, 0f) },
+            { "WaterJet", (Color.CornflowerBlue, 6, 3f, 20, 0f) },
+            { "WaterJet2", (Color.Blue, 6, 3f, 20, 0f) },
         };
         const float Lado = 4;
 
@@ -52,7 +52,7 @@ namespace XnaAnimationCreator
             {
                 double ang = _rnd.NextDouble() * MathHelper.TwoPi;
                 float v = e.Velocidad * (float)(0.5 + _rnd.NextDouble() / 2);
-                _vivas.Add(new Particula { Pos = new Vector2(x, y), Vel = new Vector2((float)Math.Cos(ang) * v, (float)Math.Sin(ang) * v), Z = z, Color = e.Color, Vida = e.Vida, VidaTotal = e.Vida });
+                _vivas.Add(new Particula { Pos = new Vector2(x, y), Vel = new Vector2((float)Math.Cos(ang) * v, (float)Math.Sin(ang) * v - e.Subida), Z = z, Color = e.Color, Vida = e.Vida, VidaTotal = e.Vida });
             }
         }
 
