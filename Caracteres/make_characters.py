@@ -269,6 +269,9 @@ BODY = dict(CABEZA='head:.5:28', CUELLO='t:1:16', PECHO='t:.75', TORSO_1='t:.75'
 BILLY_HP = dict(CABEZA='head:.5:28', TORSO_1='t:.7', TORSO_2='t:.35', CADERA_1='t:0', MANO_B='ab:1',
                 RODILLA_F='lf:.5', BOTA_B='lf:1:26', PUNTA_DEL_ARMA='w:1:26')
 BILLY_ATK = dict(ARMA_2='w:.6:20', ARMA1='w:.25:20')  # only on attack keyframes ('!'): they sit by the body
+# BILLY's sequences with the cannon out, through which a charge runs: they hold the muzzle line LINEA4
+# past the weapon's tip, which ChrBILLYFLAME fades in while it charges.
+CHARGE = 'QUIETO CAMINANDO CAMINANDOARMAABAJO SUBIENDOCOLINA AGACHADO SALTOQUIETO TIRARGRANADA'.split()
 
 
 def human(name, left, dims, th, colours, hps, seqs, poses=POSES, atk=None):
@@ -283,6 +286,10 @@ def human(name, left, dims, th, colours, hps, seqs, poses=POSES, atk=None):
         lines = [line(rig[k], *v, dims[1] if k == 'head' else th, ZORD[k], spr[k]) for k, v in fig.items()]
         if weapon and seq.startswith('AGARRADA'):  # where the grabbed enemy is held (Character.Update)
             lines.append(line('GRAB', 40, -30, 41, -30, 0, 1, .39))
+        if weapon and seq in CHARGE:
+            x1, y1, x2, y2, deg = fig['w']
+            tip = (x2 + round(16 * math.cos(math.radians(deg))), y2 + round(16 * math.sin(math.radians(deg))))
+            lines.append(line('LINEA4', x2, y2, *tip, deg, 14, .37, idx[name + '_LINEA4']))
         hp = []
         for h, spec in list(hps.items()) + (list(atk.items()) if attack else []):
             slot, frac, *rest = spec.split(':')
@@ -364,7 +371,7 @@ def main():
     walk, cwalk = 'START:walk1/4 walk2/4 walk1/4 walk2/4 walk1', 'START:cwalk1/4 cwalk2/4 cwalk1/4 cwalk2/4 cwalk1'
     carry = 'AGARRADA_EN_BRAZOS:carry QUIETO:carry CAMINAR:carrywalk1/4 carrywalk2/4 carrywalk1/4 carrywalk2/4 carrywalk1'
     human('BILLYFLAME', False, (50, 26, 42, 55, 60), 10,
-          dict(BODY=(40, 90, 220), ARMA=(150, 90, 40), CARA_18=(230, 40, 40)), BILLY_HP, dict(
+          dict(BODY=(40, 90, 220), ARMA=(150, 90, 40), CARA_18=(230, 40, 40), LINEA4=(255, 240, 120)), BILLY_HP, dict(
         QUIETOCONSOCOTROCO='START:idle/8 idle2/8 idle/8 idle2/8 ARMA_ARRIBA:up/4 idle',
         QUIETO='START:cidle/8 cidle2/8 cidle/8 cidle2/8 ARMA_ARRIVA:cup/4 cidle',
         CAMINANDO='START:cwalk1/4 cwalk2/4 cwalk1',

@@ -10,7 +10,7 @@ using Microsoft.Xna.Framework;
 // a line ADD. A record without ADD ends quietly before a # header or at the end of the file; if
 // the next record's first line comes first, the load throws ("Falta ADD ...").
 //   #LISTA_DE_FLAGS: FLAGNAME=<ids member>, POSITIONX, POSITIONY, RADIO, VISIBLE,
-//     INTERACTX/INTERACTY (walk-to offset), HEIGHTPOS=LOW|MIDDLE|HIGH, ADD
+//     INTERACTX/INTERACTY (walk-to offset), ADD
 //   #MAPELEMENTS: NOMBRESPRITE=<palette sprite or animation>, NOMBRE, ID, CAPA, POSITIONX,
 //     POSITIONY, ZORDER, SCALEX/SCALEY (1), ANGLEGRAD (0), OPACITY (0..1, 1), FLIPHORIZONTAL,
 //     DRAWINADDITIVE, VISIBLE (true), PLAYANIM (true), ANIMSPEED (1), ANIMFRAME (0),
@@ -102,12 +102,6 @@ namespace XnaAnimationCreator
             }
         }
 
-        public void AddBehavior(Behavior b)
-        {
-            b.Element = this;
-            b.Map = _owner;
-            _behaviors.Add(b);
-        }
         public void RemoveBehavior(Behavior b)
         {
             _behaviors.Remove(b);

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Microsoft.Xna.Framework;
 
@@ -26,7 +25,6 @@ namespace XnaAnimationCreator
         public Point RealPosToInteract { get { return new Point(PositionX + _interactX, PositionY + _interactY); } }
         public double Radio { get; private set; }
         public bool Visible { get; private set; }
-        public EnumHeightPos HeightPos { get; private set; }
 
         public void ReadInfoFromFile(TextReader r)
         {
@@ -41,7 +39,6 @@ namespace XnaAnimationCreator
                     case "VISIBLE": Visible = bool.Parse(v); break;
                     case "INTERACTX": _interactX = MapElement.Int(v); break;
                     case "INTERACTY": _interactY = MapElement.Int(v); break;
-                    case "HEIGHTPOS": HeightPos = (EnumHeightPos)Enum.Parse(typeof(EnumHeightPos), v, true); break;
                 }
             }
         }

@@ -43,8 +43,6 @@ namespace XnaAnimationCreator
         static SpriteBatch _batch;
         static Texture2D _pixel;
 
-        public static int Count { get { return _vivas.Count; } }
-
         public static void Trigger(string nombre, float x, float y, double z)
         {
             var e = _efectos[nombre];

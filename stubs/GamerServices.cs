@@ -1,6 +1,7 @@
 // Stands for XNA 4's Microsoft.Xna.Framework.GamerServices (Xbox LIVE sign-in, Guide overlays, marketplace), which
 // MonoGame lacks. Plain stand-in: one gamer signed in at player one (gamertag from XNA_GAMERTAG, else the user name),
-// the game is never bought (trial), and the Guide shows nothing but counts as visible until the game has seen it once.
+// the game is never bought (trial), and the Guide shows nothing: sign-in and the marketplace count as visible until the
+// game has seen them once, a compose message or message box not at all.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -11,7 +12,7 @@ using Microsoft.Xna.Framework.Storage;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
-    public enum MessageBoxIcon { None, Error, Warning, Alert }
+    public enum MessageBoxIcon { Alert }
 
     public class SignedOutEventArgs : EventArgs
     {
@@ -27,8 +28,8 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static bool IsTrialMode { get; internal set; } = true;
 
         /// <summary>
-        /// True from a Show call until the first read, so the callers' `while (!Guide.IsVisible);` ends and the
-        /// overlay counts as closed from then on.
+        /// True from ShowSignIn or ShowMarketplace until the first read, so the callers' `while (!Guide.IsVisible);`
+        /// ends and the overlay counts as closed from then on.
         /// </summary>
         public static bool IsVisible
         {
@@ -52,12 +53,10 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public static void ShowComposeMessage(PlayerIndex player, string text, IEnumerable<Gamer> recipients)
         {
-            _visible = true;
         }
 
         public static IAsyncResult BeginShowMessageBox(string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
         {
-            _visible = true;
             return new CompletedResult(null, callback, state);
         }
     }

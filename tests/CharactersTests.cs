@@ -126,5 +126,27 @@ namespace XnaAnimationCreator.Tests
                 Assert.True(gorda.Energy < before);
             });
         }
+
+        [NeedsDisplayFact]
+        public void BackwardGrenadeThrowFadesInTheCannonsMuzzle()
+        {
+            GameThread.Run(game =>
+            {
+                Juego.Get.LoadMap("NIVEL2");
+                Character billy = Juego.Get.MapaCargado.GetCharacterPrincipal();
+                billy.FaceLeft = false;
+                double muzzle = 0;
+                // LB closes the combo help, Y takes the cannon out, then B with the back held throws backwards.
+                for (int frame = 0; frame < 90; frame++)
+                {
+                    XNAInput.VP1 = new XNAInput.PadInfo { IsConnected = true, LB = frame == 0, Y = frame == 2, B = frame == 40, LeftH = frame > 40 && frame < 50 };
+                    XnaGeneral.GameTime = new GameTime(TimeSpan.FromSeconds(frame / 60.0), TimeSpan.FromSeconds(1 / 60.0));
+                    Juego.Get.Update(XnaGeneral.GameTime);
+                    if (billy.NombreSecuenciaActual == ids.TIRARGRANADA && billy.GetLinea(idl.LINEA4) != null)
+                        muzzle = Math.Max(muzzle, billy.GetLinea(idl.LINEA4).Opacity);
+                }
+                Assert.InRange(muzzle, 0.5, 1);
+            });
+        }
     }
 }

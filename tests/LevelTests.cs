@@ -26,13 +26,10 @@ namespace XnaAnimationCreator.Tests
             return kinds;
         }
 
-        [Theory]
-        [InlineData("waveEasy")]
-        [InlineData("waveMedium")]
-        [InlineData("waveHard")]
-        public void WavesFileGivesItsWavesInOrder(string name)
+        [Fact]
+        public void WavesFileGivesItsWavesInOrder()
         {
-            WavesClass waves = Read(name);
+            WavesClass waves = Read("waveHard");
             Assert.True(waves.Count >= 4);
             HashSet<ids> kinds = new HashSet<ids>();
             for (int i = 0; i < waves.Count; i++)

@@ -67,7 +67,6 @@ namespace XnaAnimationCreator.Tests
             Assert.Equal(new Point(1000, 600), br.Position);
             Assert.Equal(new Point(980, 605), br.RealPosToInteract);
             Assert.Equal(12.5, br.Radio);
-            Assert.Equal(MapaFlag.EnumHeightPos.Low, br.HeightPos);
         }
 
         [Fact]
@@ -98,15 +97,6 @@ namespace XnaAnimationCreator.Tests
             Assert.Same(_map.TileGrids["muro"].TileMap[2, 1], tile);
             Assert.Equal(hx, x, 3);
             Assert.Equal(hy, y, 3);
-        }
-
-        [Fact]
-        public void BehavioursMayRemoveThemselvesDuringUpdate()
-        {
-            MapElement e = new MapElement(_map);
-            e.AddBehavior(new FallBehavior(1, 3));
-            for (int i = 0; i < 4; i++) e.Update(new GameTime());
-            Assert.Equal(3, e.PositionY);
         }
 
         /// <summary>
@@ -164,7 +154,7 @@ namespace XnaAnimationCreator.Tests
         [Fact]
         public void AMissingEndBeforeAHeaderEndsTheRecordThere()
         {
-            XNAMap map = TestMapFixture.Open(File.ReadAllText(TestMapFixture.MapFile).Replace("HEIGHTPOS=low\nADD\n", "HEIGHTPOS=low\n"));
+            XNAMap map = TestMapFixture.Open(File.ReadAllText(TestMapFixture.MapFile).Replace("INTERACTY=5\nADD\n", "INTERACTY=5\n"));
             Assert.Equal(new Point(1000, 600), map.Flag(ids.BOTTOMRIGHT).Position);
             Assert.Equal(2, map.MapElements.Count);
         }

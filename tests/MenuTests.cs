@@ -13,11 +13,6 @@ using Xunit;
 namespace XnaAnimationCreator.Tests
 {
     /// <summary>
-    /// One Game1 for the whole test run, started as Game1.Run starts it (its first frame), on one thread: MonoGame
-    /// keeps the GL context and its UI thread on the thread that made the device, and XnaGeneral caches maps,
-    /// palettes and their textures for the whole process. A test that needs the game passes its body to Run.
-    /// </summary>
-    /// <summary>
     /// The menu maps' palette loads its images through Game1.Content, which needs a GraphicsDevice, so these tests
     /// skip without a display (CI runs them under xvfb-run).
     /// </summary>
@@ -165,6 +160,31 @@ namespace XnaAnimationCreator.Tests
                 medals.OnLoad();
                 SaveGameClass.MedalMedium = false;
                 Assert.True(!medals.Element("MEDALLA_EASY").Visible && medals.Element("MEDALLA_MEDIUM").Visible && !medals.Element("MEDALLA_HARD").Visible);
+            });
+        }
+
+        [NeedsDisplayFact]
+        public void LevelOpensRunningAfterTellAFriendAndStartPausesIt()
+        {
+            GameThread.Run(game =>
+            {
+                MapMAINMENU menu = new MapMAINMENU(game);
+                for (int i = 0; i < 7; i++) Pulsar(menu, new XNAInput.PadInfo { Down = true });
+                Pulsar(menu, new XNAInput.PadInfo { A = true });
+                Pulsar(menu, new XNAInput.PadInfo());
+                Assert.Equal("TELLAFRIEND", menu.Hud.Sprite.NombreDeSprite);
+                Pulsar(menu, new XNAInput.PadInfo { A = true });
+                Assert.Null(menu.Hud.Sprite);
+                ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Hard;
+                Juego.Get.LoadMap("NIVEL2");
+                XNAMap level = Juego.Get.MapaCargado;
+                Pulsar(level, new XNAInput.PadInfo { IsConnected = true, LB = true });
+                Pulsar(level, new XNAInput.PadInfo { IsConnected = true });
+                Assert.False(level.PauseCharacters);
+                Pulsar(level, new XNAInput.PadInfo { IsConnected = true, Start = true });
+                Assert.True(level.PauseCharacters);
+                Assert.Equal("PAUSE", level.Hud.Sprite.NombreDeSprite);
+                Juego.Get.LoadMap("MAINMENU");
             });
         }
 

@@ -1,4 +1,6 @@
+using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -6,17 +8,35 @@ namespace XnaAnimationCreator.Tests
 {
     public class RuntimeTests
     {
-        [Fact]
-        public void TriggeredParticlesLiveThenDieAfterTheirLife()
+        // Pixels that Particles.Draw lights on a screen-sized target, for the particles with z in [0, 1).
+        static int LitPixels(Game1 game, Point scroll, double zoom)
         {
-            for (int i = 0; i < 200; i++) Particles.Update();
-            new Particles().Trigger("campfire", new Point(10, 20), 0.95);
-            Particles.Trigger("BasicExplosionBlue", 5, 5, 0);
-            Assert.Equal(42, Particles.Count);
-            for (int i = 0; i < 30; i++) Particles.Update();
-            Assert.Equal(2, Particles.Count);
-            for (int i = 0; i < 10; i++) Particles.Update();
-            Assert.Equal(0, Particles.Count);
+            using (RenderTarget2D rt = new RenderTarget2D(game.GraphicsDevice, 1280, 720))
+            {
+                game.GraphicsDevice.SetRenderTarget(rt);
+                game.GraphicsDevice.Clear(Color.Transparent);
+                Particles.Draw(scroll, zoom, 0, 1);
+                game.GraphicsDevice.SetRenderTarget(null);
+                Color[] pixels = new Color[1280 * 720];
+                rt.GetData(pixels);
+                return pixels.Count(c => c != Color.Transparent);
+            }
+        }
+
+        [NeedsDisplayFact]
+        public void TriggeredParticlesAreDrawnUntilTheirLifeEnds()
+        {
+            GameThread.Run(game =>
+            {
+                for (int i = 0; i < 200; i++) Particles.Update();
+                Assert.Equal(0, LitPixels(game, Point.Zero, 1));
+                Particles.Trigger("BasicExplosionBlue", 640, 360, 0.5);
+                Assert.True(LitPixels(game, Point.Zero, 1) > 0);
+                for (int i = 0; i < 29; i++) Particles.Update();
+                Assert.True(LitPixels(game, Point.Zero, 1) > 0);
+                Particles.Update();
+                Assert.Equal(0, LitPixels(game, Point.Zero, 1));
+            });
         }
 
         [Fact]
@@ -39,7 +59,9 @@ namespace XnaAnimationCreator.Tests
                 Juego.Get.LoadMap("TUTORIAL");
                 for (int i = 0; i < 5; i++) game.RunOneFrame();
                 Assert.Same(XnaGeneral.GetMap("TUTORIAL"), Juego.Get.MapaCargado);
-                Assert.True(Particles.Count > 0);
+                // The smoke rises from the HUMO flag, off screen where the tutorial starts.
+                Point humo = Juego.Get.MapaCargado.Flag(ids.HUMO).Position;
+                Assert.True(LitPixels(game, new Point(humo.X - 640, humo.Y - 360), 1) > 0);
                 Assert.Equal(new Point(640, 360), XnaDisplay.ScreenCenter);
                 Assert.True(XnaGeneral.Fonts.ContainsKey("ARIAL") && XnaGeneral.Fonts.ContainsKey("DIALOG"));
                 Juego.Get.LoadMap("MAINMENU");
