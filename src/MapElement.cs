@@ -26,7 +26,6 @@ namespace XnaAnimationCreator
     {
         public enum TipoDeContenidoEnum { Sprite, AnimacionSprite }
 
-        private XNAMap _owner;
         private string _nombre = "";
         private string _nombreSprite = "";
         private PaletaDeSpritesClass _paleta;
@@ -35,7 +34,6 @@ namespace XnaAnimationCreator
 
         public MapElement(XNAMap owner)
         {
-            _owner = owner;
             Capa = "";
             ScaleX = 1;
             ScaleY = 1;
