@@ -2688,9 +2688,8 @@ namespace XnaAnimationCreator {
                 corregirX = false;
                 foreach ( Linea l in m_SecPlayer.Frame.m_Lineas )
                 {
-                    // Unlike V6, this loop does not skip null entries in m_Lineas, so every slot
-                    // must hold a line.
-                    if ( l.Active == false )
+                    // As in V6, null entries in m_Lineas are skipped.
+                    if ( l == null || l.Active == false )
                         continue;
                     bool esValida = LimitMap.Contains( l.id, IDLEqualityComparer.Default );
                     if ( esValida == false )
@@ -2857,22 +2856,22 @@ namespace XnaAnimationCreator {
         /// <param name="maxPlayerMontionSpeed"></param>
         public void Run( double aceleration, double maxspeed, double minPlayerMotionSpeed, double maxPlayerMontionSpeed )
         {
-            // The speed is read from and written to DireccionY, and the PlayerMotionSpeed formula
+            // The speed is read from and written to DireccionX, and the PlayerMotionSpeed formula
             // below depends on that same component.
             if ( Face == CharDir.Right )
             {
-                if ( DireccionY < maxspeed )
-                    DireccionY = DireccionY + ( ( float ) ( aceleration ) );
+                if ( DireccionX < maxspeed )
+                    DireccionX = DireccionX + ( ( float ) ( aceleration ) );
             }
             else if ( Face == CharDir.Left )
             {
-                if ( DireccionY > -maxspeed )
-                    DireccionY = DireccionY - ( ( float ) ( aceleration ) );
+                if ( DireccionX > -maxspeed )
+                    DireccionX = DireccionX - ( ( float ) ( aceleration ) );
             }
             // This maps the current speed onto the animation speed range. With maxspeed 10, a
             // speed of 5, min 1 and max 3, the result is (5/10)*(3-1)+1 = 2. maxspeed must be
             // nonzero.
-            PlayerMotionSpeed = ( ( Math.Abs( DireccionY ) / maxspeed ) * ( maxPlayerMontionSpeed - minPlayerMotionSpeed ) ) + minPlayerMotionSpeed;
+            PlayerMotionSpeed = ( ( Math.Abs( DireccionX ) / maxspeed ) * ( maxPlayerMontionSpeed - minPlayerMotionSpeed ) ) + minPlayerMotionSpeed;
         }
 
         public void Walk()
