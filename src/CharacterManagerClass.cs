@@ -136,36 +136,36 @@ namespace XnaAnimationCreator
 
                         }
                     }
-                    // Checked only for attackers that can hit players, because it is nested inside
-                    // that branch; every touching pair of points hits, with no limit of one.
-                    if (c.CanHitEnemies && c.Attacking)
+                }
+                // Checked for every attacking character that can hit enemies; every touching
+                // pair of points hits, with no limit of one.
+                if (c.CanHitEnemies && c.Attacking)
+                {
+                    c.SecuenciaPlayer.Frame.Position = c.Position;
+                    foreach (Character c2 in _copyCharacters2)
                     {
-                        c.SecuenciaPlayer.Frame.Position = c.Position;
-                        foreach (Character c2 in _characters)
+                        if (c2 != c)
                         {
-                            if (c2 != c)
+                            if (!c2.IsAPlayer)
                             {
-                                if (!c2.IsAPlayer)
+                                c2.SecuenciaPlayer.Frame.Position = c2.Position;
+                                if (c.SecuenciaPlayer.Frame.BoundBox.Intersects(c2.SecuenciaPlayer.Frame.BoundBox))
                                 {
-                                    c2.SecuenciaPlayer.Frame.Position = c2.Position;
-                                    if (c.SecuenciaPlayer.Frame.BoundBox.Intersects(c2.SecuenciaPlayer.Frame.BoundBox))
+                                    foreach (AttackInfoClass at in c.Attacks)
                                     {
-                                        foreach (AttackInfoClass at in c.Attacks)
+                                        if (at.Active)
                                         {
-                                            if (at.Active)
+                                            foreach (idh a1 in at.HitpointNames)
                                             {
-                                                foreach (idh a1 in at.HitpointNames)
+                                                p1 = c.HitPoints[a1];
+                                                foreach (HitPoint p2 in c2.HitPoints)
                                                 {
-                                                    p1 = c.HitPoints[a1];
-                                                    foreach (HitPoint p2 in c2.HitPoints)
-                                                    {
-                                                        if (p2 != null)
-                                                        {                                                           
-                                                            if (DoesHitpointCollide(p1, p2))
-                                                            {
-                                                                c2.YouGotHit(c, p1, p2, at);
-                                                                c.YouHitSomeone(c2, p2, p1, at);
-                                                            }
+                                                    if (p1 != null && p1.Active && p2 != null)
+                                                    {                                                           
+                                                        if (DoesHitpointCollide(p1, p2))
+                                                        {
+                                                            c2.YouGotHit(c, p1, p2, at);
+                                                            c.YouHitSomeone(c2, p2, p1, at);
                                                         }
                                                     }
                                                 }
