@@ -92,9 +92,8 @@ namespace XnaAnimationCreator
             for (int i = 0; i < _bonus.Length; i++) _bonus[i].Kill();
         }
         /// <summary>
-        /// The loop does not stop at the first free citizen. Every dead one gets the parent and map
-        /// and is reset, and the last one found is returned. It returns null when all 10 are in
-        /// use.
+        /// Returns the first dead citizen, with the parent and map set, revived and then reset. It
+        /// returns null when all 10 are in use.
         /// </summary>
         public static ChrCITIZEN GetCitizen(Microsoft.Xna.Framework.Game game, XNAMap mapa, Character parent)
         {
@@ -107,7 +106,9 @@ namespace XnaAnimationCreator
                     rst = _citizens[i];
                     rst.ParentCharacter = parent;
                     rst.Mapa = mapa;
+                    rst.Revive();
                     rst.Reset();
+                    return rst;
                 }
             }
 
