@@ -1118,8 +1118,8 @@ namespace XnaAnimationCreator
             // 0.19 from the target, so the next step can be chosen before arrival.
             if (Mapa.Zoom != _zoomTarget)
             {
-                if (Mapa.Zoom < _zoomTarget) Mapa.Zoom += 0.01;
-                if (Mapa.Zoom > _zoomTarget) Mapa.Zoom -= 0.01;
+                if (Mapa.Zoom < _zoomTarget) Mapa.Zoom = Math.Min(Mapa.Zoom + 0.01, _zoomTarget);
+                if (Mapa.Zoom > _zoomTarget) Mapa.Zoom = Math.Max(Mapa.Zoom - 0.01, _zoomTarget);
                 if (Math.Abs(Mapa.Zoom - _zoomTarget)  < 0.2)
                     _inZoomTransition = false;
             }
@@ -1449,15 +1449,29 @@ namespace XnaAnimationCreator
         bool _debePegarPatada;
         private void TirarGranadaAtras()
         {
-             Character chr = CrearCharacterAtHitpoint(ids.GRANADA, idh.MANO_B);
-             chr.FaceLeft = FaceLeft;
-             chr.Impulse(-10, -10, true);
+            if (Granadas > 0)
+            {
+                Granadas = Granadas - 1;
+                Character chr = CrearCharacterAtHitpoint(ids.GRANADA, idh.MANO_B);
+                if (chr != null)
+                {
+                    chr.FaceLeft = FaceLeft;
+                    chr.Impulse(-10, -10, true);
+                }
+            }
         }
        private void TirarGranadaAlCielo()
         {
-            Character chr = CrearCharacterAtHitpoint(ids.GRANADA, idh.MANO_B);
-            chr.FaceLeft = FaceLeft;
-            chr.Impulse(0, -20, true);
+            if (Granadas > 0)
+            {
+                Granadas = Granadas - 1;
+                Character chr = CrearCharacterAtHitpoint(ids.GRANADA, idh.MANO_B);
+                if (chr != null)
+                {
+                    chr.FaceLeft = FaceLeft;
+                    chr.Impulse(0, -20, true);
+                }
+            }
         }
         /// <summary>
         /// AngleOffset decays by 0.0025 per call and is held within 0 to 0.3.

@@ -135,6 +135,7 @@ namespace XnaAnimationCreator.Tests
                 Juego.Get.LoadMap("NIVEL2");
                 Character billy = Juego.Get.MapaCargado.GetCharacterPrincipal();
                 billy.FaceLeft = false;
+                int granadas = ComboMonitor.GranadasCount;
                 double muzzle = 0;
                 // LB closes the combo help, Y takes the cannon out, then B with the back held throws backwards.
                 for (int frame = 0; frame < 90; frame++)
@@ -146,6 +147,26 @@ namespace XnaAnimationCreator.Tests
                         muzzle = Math.Max(muzzle, billy.GetLinea(idl.LINEA4).Opacity);
                 }
                 Assert.InRange(muzzle, 0.5, 1);
+                // The backward throw uses one grenade, as the forward one does.
+                Assert.Equal(granadas - 1, ComboMonitor.GranadasCount);
+            });
+        }
+
+        [NeedsDisplayFact]
+        public void LevelZoomSettlesOnHalfTheSize()
+        {
+            GameThread.Run(game =>
+            {
+                Juego.Get.LoadMap("NIVEL2");
+                XNAMap map = Juego.Get.MapaCargado;
+                // LB closes the combo help; Billy zooms the level out from 1 toward 0.5, 0.01 an update.
+                for (int frame = 0; frame < 80; frame++)
+                {
+                    XNAInput.VP1 = new XNAInput.PadInfo { IsConnected = true, LB = frame == 0 };
+                    XnaGeneral.GameTime = new GameTime(TimeSpan.FromSeconds(frame / 60.0), TimeSpan.FromSeconds(1 / 60.0));
+                    Juego.Get.Update(XnaGeneral.GameTime);
+                    if (frame >= 70) Assert.Equal(0.5, map.Zoom);
+                }
             });
         }
     }
