@@ -398,6 +398,7 @@ namespace XnaAnimationCreator
 					{
 						Descongelar();
 						_atontado = 4;
+						_haSidoAtontado = true;
 						Transition(ids.ATONTADO, ids.START, 3);
 						return;
 					}

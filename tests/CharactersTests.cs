@@ -153,6 +153,31 @@ namespace XnaAnimationCreator.Tests
         }
 
         [NeedsDisplayFact]
+        public void PanchoIsStunnedOnceWhenItsEnergyFallsToTwenty()
+        {
+            GameThread.Run(game =>
+            {
+                Juego.Get.LoadMap("NIVEL2");
+                XNAMap map = Juego.Get.MapaCargado;
+                Character billy = map.GetCharacterPrincipal();
+                Character pancho = map.CrearCharacter(ids.PANCHO, "PANCHO_T");
+                pancho.Position = new Point(billy.Position.X + 300, billy.Position.Y);
+                pancho.Energy = 20;
+                int stuns = 0;
+                ids before = pancho.NombreSecuenciaActual;
+                for (int frame = 0; frame < 300; frame++)
+                {
+                    XNAInput.VP1 = new XNAInput.PadInfo { IsConnected = true, LB = frame == 0 };
+                    XnaGeneral.GameTime = new GameTime(TimeSpan.FromSeconds(frame / 60.0), TimeSpan.FromSeconds(1 / 60.0));
+                    Juego.Get.Update(XnaGeneral.GameTime);
+                    if (pancho.NombreSecuenciaActual == ids.ATONTADO && before != ids.ATONTADO) stuns++;
+                    before = pancho.NombreSecuenciaActual;
+                }
+                Assert.Equal(1, stuns);
+            });
+        }
+
+        [NeedsDisplayFact]
         public void LevelZoomSettlesOnHalfTheSize()
         {
             GameThread.Run(game =>
