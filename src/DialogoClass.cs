@@ -293,7 +293,8 @@ namespace XnaAnimationCreator
 
             for (int i = 0; i < Scripts.Count; i++)
             {
-                if (Scripts[i].ToUpper().Contains("@LABEL") && Scripts[i].ToUpper().Contains(oldLabel))
+                string[] words = Scripts[i].ToUpper().Trim().Split(new char[] { ' ' });
+                if (Scripts[i].ToUpper().Contains("@LABEL") && words.Length > 1 && words[1] == oldLabel)
                 {
                     // An empty new name removes the label by blanking its line, but @GOTO lines
                     // that use it are left as they were.
@@ -301,13 +302,20 @@ namespace XnaAnimationCreator
                     {
                         Scripts[i] = "";
                     }
-                    // The whole changed line is upper-cased, and every occurrence of the old text
-                    // inside it is replaced, including inside longer names.
-                    Scripts[i] = Scripts[i].ToUpper().Replace(oldLabel, newLabel);
+                    else
+                    {
+                        // The whole changed line is upper-cased, and only the label name word is
+                        // replaced.
+                        words[1] = newLabel;
+                        Scripts[i] = string.Join(" ", words);
+                    }
                 }
                 if (Scripts[i].ToUpper().Contains("@GOTO") && Scripts[i].ToUpper().Contains(oldLabel) && newLabel != "")
                 {
-                    Scripts[i] = Scripts[i].ToUpper().Replace(oldLabel, newLabel).Trim();
+                    // Only whole words equal to the old name are replaced.
+                    for (int w = 0; w < words.Length; w++)
+                        if (words[w] == oldLabel) words[w] = newLabel;
+                    Scripts[i] = string.Join(" ", words);
                 }
             }
             // An empty string means success; any other value is a message for the user.
