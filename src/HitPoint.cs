@@ -421,6 +421,7 @@ namespace XnaAnimationCreator
                         Diameter = double.Parse(split[1], Culture.Get); break;
                     case "angulodelineaquelinkea":
                         AnguloDeLineaQueLinkea = double.Parse(split[1], Culture.Get); break;
+                    case "zorder":
                     case "imagenoffsety":
                         ZOrder = double.Parse(split[1], Culture.Get); break;
                 }
