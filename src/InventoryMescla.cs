@@ -104,15 +104,15 @@ namespace XnaAnimationCreator
                 throw new Exception("EL ITEM GENERADO DEBE SER DISTINTO QUE CULQUIERA DE LOS ITEM PADRES");
 
             // Parents are ordered so the same pair gives one Name whichever way round they are
-            // given: "ROPE","HOOK" and "HOOK","ROPE" both give "HOOK+ROPE". The raw, untrimmed
-            // arguments are used here, so their case and spaces affect both the order and the
-            // Name.
-            if (string.Compare(nombreI1, nombreI2) < 0)
+            // given: "ROPE","HOOK" and "HOOK","ROPE" both give "HOOK+ROPE". The trimmed,
+            // upper-case names are used here, so case and surrounding spaces affect neither the
+            // order nor the Name.
+            if (string.Compare(_nombreItem1, _nombreItem2) < 0)
             {
-                _name = nombreI1 + "+" + nombreI2;
+                _name = _nombreItem1 + "+" + _nombreItem2;
             }
             else
-                _name = nombreI2 + "+" + nombreI1;
+                _name = _nombreItem2 + "+" + _nombreItem1;
 
             _item1SePierde = sePierde1;
             _item2SePierde = sePierde2;
