@@ -163,11 +163,12 @@ namespace XnaAnimationCreator
             c.SaltoBruscoEntreCuadros = this.SaltoBruscoEntreCuadros;
             c.PaletaDeSpritesImportada = this.PaletaDeSpritesImportada;
             c.Hitpoints = new ListaDeHitPoints();
-            // Every one of the hit point slots is copied into the list, including slots that were
-            // never read.
+            // Only the hit point slots that were read, which are the active ones, are copied
+            // into the list; empty slots are skipped.
             for (int i = 0; i < Hitpoints.Length; i++)
             {
-                c.Hitpoints.Add(Hitpoints[i].GetCopy());
+                if (Hitpoints[i].Active)
+                    c.Hitpoints.Add(Hitpoints[i].GetCopy());
             }
             c.Position = Position;
             c._boundBox = _boundBox;
