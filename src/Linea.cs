@@ -498,8 +498,8 @@ namespace XnaAnimationCreator
             w.WriteLine("InicioY=" + Inicio.Y);
             w.WriteLine("FinX=" + Fin.X);
             w.WriteLine("FinY=" + Fin.Y);
-            w.WriteLine("Angulo=" + Angulo);
-            w.WriteLine("Distancia=" + Distancia);
+            w.WriteLine("Angulo=" + Angulo.ToString(CultureInfo.InvariantCulture));
+            w.WriteLine("Distancia=" + Distancia.ToString(CultureInfo.InvariantCulture));
             w.WriteLine("EstaLinkeado=" + estaLinkeado);
             w.WriteLine("LinkeadoAlInicio=" + linkeadoAInicio);
             w.WriteLine("NombreLineaQueLinkea=" + nombreLineaQueLinkea);
@@ -508,20 +508,24 @@ namespace XnaAnimationCreator
             w.WriteLine("longitudLockeada=" + longitudLockeada);
             w.WriteLine("imagenOffsetX=" + imagenOffsetXY.X);
             w.WriteLine("imagenOffsetY=" + imagenOffsetXY.Y);
-            w.WriteLine("imagenOffsetAngulo=" + imagenOffsetAngulo);
-            w.WriteLine("zOrder=" + zOrder);
+            w.WriteLine("imagenOffsetAngulo=" + imagenOffsetAngulo.ToString(CultureInfo.InvariantCulture));
+            w.WriteLine("zOrder=" + zOrder.ToString(CultureInfo.InvariantCulture));
             w.WriteLine("ReferencePointX=" + referencePoint.X);
             w.WriteLine("ReferencePointY=" + referencePoint.Y);
             w.WriteLine("Contenido=" + Contenido);
             w.WriteLine("NombreDeSpriteCargada=" + NombreDeSpriteCargada);
             w.WriteLine("NombreDeAnimacionCargada=" + NombreDeAnimacionCargada);
-            w.WriteLine("ScaleXImagen=" + ScaleXImagen);
-            w.WriteLine("ScaleYImagen=" + ScaleYImagen);
+            w.WriteLine("ScaleXImagen=" + ScaleXImagen.ToString(CultureInfo.InvariantCulture));
+            w.WriteLine("ScaleYImagen=" + ScaleYImagen.ToString(CultureInfo.InvariantCulture));
             w.WriteLine("InvertirContenidoH=" + InvertirContenidoH);
-            w.WriteLine("Opacity=" + Opacity);
-            w.WriteLine("CurrentFrame=" + CurrentFrame);
+            w.WriteLine("Opacity=" + Opacity.ToString(CultureInfo.InvariantCulture));
+            w.WriteLine("CurrentFrame=" + CurrentFrame.ToString(CultureInfo.InvariantCulture));
             w.WriteLine("AnimLoopPlay=" + AnimLoopPlay);
-            w.WriteLine("AnimPlaySpeed=" + AnimPlaySpeed);
+            w.WriteLine("AnimPlaySpeed=" + AnimPlaySpeed.ToString(CultureInfo.InvariantCulture));
+            w.WriteLine("UsarAnguloDelPadre=" + UsarAnguloDelPadre);
+            w.WriteLine("DrawInAdditive=" + DrawInAdditive);
+            w.WriteLine("Atenuacion=" + Atenuacion.ToString(CultureInfo.InvariantCulture));
+            w.WriteLine("AtenuacionInversa=" + AtenuacionInversa);
             w.WriteLine("</LINEA>");
         }
         /// <summary>
@@ -706,7 +710,7 @@ namespace XnaAnimationCreator
                         DrawInAdditive = Boolean.Parse(parts[1]);
                         break;
                     case "atenuacion":
-                        Atenuacion = Double.Parse(parts[1]);
+                        Atenuacion = Double.Parse(parts[1], culture);
                         break;
                     case "atenuacioninversa":
                         AtenuacionInversa = Boolean.Parse(parts[1]);
@@ -1215,7 +1219,7 @@ namespace XnaAnimationCreator
                 return false;
             }
             double a = ((double)(l2.Y - l1.Y) / (double)(l2.X - l1.X));
-            double b = (l1.X * a + l1.Y);
+            double b = (l1.Y - l1.X * a);
             if ( (p.Y - b)  / a > p.X)
             {
                 return true;
@@ -1238,7 +1242,7 @@ namespace XnaAnimationCreator
                 return false;
             }
             double a = ((double)(l2.Y - l1.Y) / (double)(l2.X - l1.X));
-            double b = (l1.X * a + l1.Y);
+            double b = (l1.Y - l1.X * a);
             if (a * p.X + b >= p.Y)
             {
                 return true;
