@@ -678,6 +678,13 @@ namespace XnaAnimationCreator
                     else if (!XNAInput.VP1.IsConnected)
                     {
                         _pause = true;
+                        _bLol = false;
+                        _killEmAll = 0;
+                        _giveEmHell = 0;
+                        _turnEmOff = 0;
+
+                        Hud.SetSprite("pause");
+                        this.PauseCharacters = true;
                     }
                 }
             }
