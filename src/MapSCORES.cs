@@ -101,9 +101,10 @@ namespace XnaAnimationCreator
             String pais;
             CultureInfo ci = new CultureInfo(cultureName);
             pais = ci.EnglishName;
-            // Keeps only the text inside the parentheses of the culture's English name. For
-            // example, "English (United States)" becomes "United States".
-            pais = pais.Substring(pais.IndexOf('(')).Replace(")", "").Replace("(", "").Trim();
+            // Keeps only the text inside the parentheses of the culture's English name, or the
+            // whole name when it has none. For example, "English (United States)" becomes
+            // "United States".
+            pais = pais.Substring(Math.Max(0, pais.IndexOf('('))).Replace(")", "").Replace("(", "").Trim();
             return pais;
         }
         /// <summary>
