@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Globalization;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace XnaAnimationCreator
@@ -338,16 +339,16 @@ namespace XnaAnimationCreator
                                     s = Sprites[Arg[1]].GetCopy();
                                     break;
                                 case "scalex":
-                                    s.ScaleX = double.Parse(Arg[1]);
+                                    s.ScaleX = double.Parse(Arg[1], CultureInfo.InvariantCulture);
                                     break;
                                 case "scaley":
-                                    s.ScaleY = double.Parse(Arg[1]);
+                                    s.ScaleY = double.Parse(Arg[1], CultureInfo.InvariantCulture);
                                     break;
                                 case "anglegra":
-                                    s.AngleGra = double.Parse(Arg[1]);
+                                    s.AngleGra = double.Parse(Arg[1], CultureInfo.InvariantCulture);
                                     break;
                                 case "howmanyframestothenext":
-                                    s.HowManyFramesToTheNext = double.Parse(Arg[1]);
+                                    s.HowManyFramesToTheNext = double.Parse(Arg[1], CultureInfo.InvariantCulture);
                                     break;
                                 // Closes the current key frame and appends it; the animation is
                                 // stored only on the later add line.
