@@ -89,8 +89,9 @@ namespace XnaAnimationCreator
                 }
                 else
                 {
-                    // Perpendicular is never reset to false here, so a segment that was once
-                    // vertical stays flagged after its points change.
+                    // Perpendicular is reset to false here, so a segment that was once
+                    // vertical is no longer flagged after its points change.
+                    _perpendicular = false;
                     Linea.GetLineFunction(P1, P2, out _a, out _c);                    
                 }               
             }
