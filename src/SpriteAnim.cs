@@ -178,6 +178,10 @@ namespace XnaAnimationCreator
             {
                 frameNumber = m_TotalFrames - 1;
             }
+            if (frameNumber < 0)
+            {
+                frameNumber = 0;
+            }
 
             double framesAccountedFor = 0;
             int i = 0;
@@ -190,6 +194,10 @@ namespace XnaAnimationCreator
                     break;
                 }
                 framesAccountedFor += m_ListaDeSprites[i].HowManyFramesToTheNext;
+            }
+            if (i >= m_ListaDeSprites.Count)
+            {
+                i = m_ListaDeSprites.Count - 1;
             }
             return m_ListaDeSprites[i];
         }
