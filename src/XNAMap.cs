@@ -676,6 +676,7 @@ namespace XnaAnimationCreator
             else Capas = new Dictionary<string, MapCapa>(System.StringComparer.OrdinalIgnoreCase);
             if (MapFlags != null) MapFlags.Clear();
             else MapFlags = new Dictionary<ids, MapaFlag>(IDSEqualityComparer.Default);
+            _tileGrid = new TileGridCollection();
                 
 
             TextReader sr = new StreamReader(FileName);
@@ -1571,9 +1572,9 @@ namespace XnaAnimationCreator
         {
             const byte Pared = 88;
             int[,] mat = new int[tileGrid.CantTilesX, tileGrid.CantTilesY];
-            for (int x = 0; x < tileGrid.CantTilesX - 1; x++)
+            for (int x = 0; x < tileGrid.CantTilesX; x++)
             {
-                for (int y = 0; y < tileGrid.CantTilesY - 1; y++)
+                for (int y = 0; y < tileGrid.CantTilesY; y++)
                 {
                     if ((int)tileGrid.TileMap[x, y].Dureza == 0)
                     {
@@ -1679,9 +1680,16 @@ namespace XnaAnimationCreator
             int next = 65;
             for (int i = 0; i < valores.Count; i++)
             {
-                reemplazarValEnMatrix(map, valores[i], next);
+                reemplazarValEnMatrix(map, valores[i], -next);
                 next++;
                 if (next == 88) next = 89;
+            }
+            for (int y = 0; y < cantY; y++)
+            {
+                for (int x = 0; x < cantX; x++)
+                {
+                    if (map[x, y] < 0) map[x, y] = -map[x, y];
+                }
             }
             // This must run after renumbering. Until then 88 is the only way to tell walls apart
             // from zones.
@@ -1877,7 +1885,7 @@ namespace XnaAnimationCreator
                     // Both a character and a segment were hit, so the result comes from comparing
                     // their squared distances from the ray origin. The character's distance is
                     // measured to its hit-circle centre, not to where the ray enters the circle.
-                    if (closestToChr.CuadraticDistance >= closestToPiso.CuadraticDistance) return EnumGolpeoRayo.Character;
+                    if (closestToChr.CuadraticDistance <= closestToPiso.CuadraticDistance) return EnumGolpeoRayo.Character;
                     else return EnumGolpeoRayo.Piso;
                 }
             }
