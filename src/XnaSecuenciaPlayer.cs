@@ -286,9 +286,8 @@ namespace XnaAnimationCreator
                 {
                     // During a transition the pose is blended from the snapshot taken at the start
                     // toward the destination keyframe, by m_currentTransitionFrame out of
-                    // m_totalTransitionFrame. PartentCharacter is dereferenced here before the
-                    // null check on the next line, so this branch needs a parent character.
-                    m_Secuencia.GetFrameTransition(m_startTranstionFrame, m_endTransitionFrame, Frame, m_currentTransitionFrame, m_totalTransitionFrame, ref RefPointController, ref m_refAngle, out m_InvertirH, this.PartentCharacter.Invertido);
+                    // m_totalTransitionFrame.
+                    m_Secuencia.GetFrameTransition(m_startTranstionFrame, m_endTransitionFrame, Frame, m_currentTransitionFrame, m_totalTransitionFrame, ref RefPointController, ref m_refAngle, out m_InvertirH, this.PartentCharacter != null && this.PartentCharacter.Invertido);
                     if (this.PartentCharacter != null)
                         PartentCharacter.RecalcularHitpoints();
 
@@ -501,12 +500,12 @@ namespace XnaAnimationCreator
                         }
                     }
                 // After each active line, the batch is restarted in non-premultiplied mode if an
-                // additive batch was opened. OpenAdditive is not cleared here, so this restart
-                // repeats for the following lines.
+                // additive batch was opened, and OpenAdditive is cleared.
                 if (OpenAdditive)
                 {
                     spriteBatch.End();
                     spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
+                    OpenAdditive = false;
                 }
 
                 }               
@@ -677,7 +676,7 @@ namespace XnaAnimationCreator
                     }
                     else
                     {
-                        m_currentFrame = m_Secuencia.TotalFrames;
+                        m_currentFrame = m_Secuencia.TotalFrames - 1;
                     }
                 }
 
