@@ -75,7 +75,7 @@ namespace XnaAnimationCreator
             _maxDistance = maxDistance;            
             // Distance counted per update is the length of the direction vector; a direction of
             // 3,4 adds 5.
-            _inc = (double)Linea.GetDistance(new Vector2(0, 0), new Vector2((float)_dirX, (float)_dirY));
+            _inc = Linea.GetDistance(new Vector2(0, 0), new Vector2((float)_dirX, (float)_dirY));
             _modo = Mode.MoveInDirection;
         }
         public MoveBehavior(Point punto, double speed)

@@ -580,7 +580,7 @@ namespace XnaAnimationCreator
 						if (sangre != null)
 						{
 								sangre.NombreSecuenciaActual = ids.GRANDE;
-								(sangre.SecuenciaPlayer as XnaSecuenciaPlayer).CurrentFrameNumber = 0;
+								sangre.SecuenciaPlayer.CurrentFrameNumber = 0;
 						}
 				}
 
@@ -590,7 +590,7 @@ namespace XnaAnimationCreator
 						if (cuerpo != null)
 						{
 								cuerpo.NombreSecuenciaActual = ids.CORNUDO_CUERPO;
-								(cuerpo.SecuenciaPlayer as XnaSecuenciaPlayer).CurrentFrameNumber = 0;
+								cuerpo.SecuenciaPlayer.CurrentFrameNumber = 0;
 								// Random upward launch with random horizontal spread.
 								cuerpo.DireccionY = Rnd.GetInt(-30, -15);
 								cuerpo.DireccionX = Rnd.GetInt(-10, 10);

@@ -1237,11 +1237,11 @@ namespace XnaAnimationCreator {
         {
             get
             {
-                return ( ( double ) Linea.GetDistance( new Vector2( 0, 0 ), new Vector2( ( float ) DireccionX, ( float ) DireccionY ) ) );
+                return ( Linea.GetDistance( new Vector2( 0, 0 ), new Vector2( ( float ) DireccionX, ( float ) DireccionY ) ) );
             }
             set
             {
-                var ang = ( double ) Linea.GetAngleRadians( new Vector2( 0, 0 ), new Vector2( ( float ) DireccionX, ( float ) DireccionY ) );
+                var ang = Linea.GetAngleRadians( new Vector2( 0, 0 ), new Vector2( ( float ) DireccionX, ( float ) DireccionY ) );
                 DireccionX = Math.Cos( Convert.ToDouble( ang ) ) * value;
                 DireccionY = Math.Sin( Convert.ToDouble( ang ) ) * value;
             }
@@ -1685,7 +1685,7 @@ namespace XnaAnimationCreator {
 
             if ( m_Mapa != null )
             {
-                if ( ( hit = this.HitPoints[ ( int ) hittpointName ] ) != null )
+                if ( ( hit = this.HitPoints[ hittpointName ] ) != null )
                 {
                     var p = hit.Fin;
                     if ( AngleOffset != 0 )
@@ -1847,7 +1847,7 @@ namespace XnaAnimationCreator {
                 new Point( wYGlobal, ( int ) scaleAtTop ),
                 new Point( 0, 100 ), out a, out b ) )
             {
-                int y = System.Convert.ToInt32( this.Mapa.MapFlags[ flagBottom ].PositionY - this.Position.Y );
+                int y = this.Mapa.MapFlags[ flagBottom ].PositionY - this.Position.Y;
                 double scaleFinal = ( ( a * y ) + b );
                 scaleFinal = scaleFinal / 100;
                 this.CharacterScale = scaleFinal;
@@ -1987,7 +1987,7 @@ namespace XnaAnimationCreator {
                 var wMirror = 1;
                 if ( this.Invertido )
                     wMirror = -1;
-                GrabbedCharacter.Position = new Point( Position.X + ( ( int ) ( wMirror * l.Inicio.X ) ), ( ( int ) l.Fin.Y ) + Position.Y );
+                GrabbedCharacter.Position = new Point( Position.X + ( wMirror * l.Inicio.X ), l.Fin.Y + Position.Y );
                 GrabbedCharacter.FaceLeft = !FaceLeft;
                 this.GrabbedCharacter.AngleOffset = -l.Angulo;
             }

@@ -239,7 +239,7 @@ namespace XnaAnimationCreator
            {
                if (l != null)
                {
-                   c.AddLinea((Linea)l.GetCopy());
+                   c.AddLinea(l.GetCopy());
                }
            }
            t = System.Diagnostics.Stopwatch.GetTimestamp() - t;
@@ -286,7 +286,7 @@ namespace XnaAnimationCreator
                    }
                    else
                    {
-                       AddLinea((Linea)l.GetCopy());
+                       AddLinea(l.GetCopy());
                    }
                }
            }
@@ -329,7 +329,7 @@ namespace XnaAnimationCreator
                    }
                    else
                    {
-                       AddLinea((Linea)l.GetCopy());
+                       AddLinea(l.GetCopy());
                    }
                }
            }

@@ -131,8 +131,7 @@ namespace XnaAnimationCreator
             List<idl> temp = new List<idl>();
             foreach (idl i in l2)
             {
-                int calc = (int)i;
-                temp.Add((idl)calc);
+                temp.Add(i);
             }
             LineZOrder = new idl[temp.Count];
             for (int j = 0; j < temp.Count; j++)

@@ -323,87 +323,87 @@ namespace XnaAnimationCreator
                 case ids.NINGUNO:
                     break;
                 case ids.BILLYFLAME:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.FLAMA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.FLAMA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.FLAMA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.BEAM:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BEAM, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BEAM, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.GRANADA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.GRANADA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.GRANADA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.ESTALACTITA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.CITIZEN:
-                    ret = (Character)CharacterPool.GetCharacter(ids.CITIZEN, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.ENERGYBAR:
-                    ret = (Character)CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.SANGRE:
-                    ret = (Character)CharacterPool.GetCharacter(ids.SANGRE, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.SANGRE, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.MOTOQUERO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.CORNUDO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.CORNUDO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.PANCHO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PANCHO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PANCHO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.PENDEJO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PENDEJO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.GORDA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.GORDA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.GORDA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.MOSTAZA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.PEDO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PEDO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PEDO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.PECERA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PECERA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PECERA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.BONUS:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BONUS, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BONUS, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
@@ -442,87 +442,87 @@ namespace XnaAnimationCreator
                 case ids.NINGUNO:
                     break;
                 case ids.BILLYFLAME:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.FLAMA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.FLAMA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.FLAMA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.BEAM:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BEAM, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BEAM, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.GRANADA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.GRANADA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.GRANADA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.ESTALACTITA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.CITIZEN:
-                    ret = (Character)CharacterPool.GetCharacter(ids.CITIZEN, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.ENERGYBAR:
-                    ret = (Character)CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.SANGRE:
-                    ret = (Character)CharacterPool.GetCharacter(ids.SANGRE, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.SANGRE, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.MOTOQUERO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.CORNUDO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.CORNUDO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.PANCHO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PANCHO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PANCHO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.PENDEJO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PENDEJO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.GORDA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.GORDA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.GORDA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.MOSTAZA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.PEDO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PEDO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PEDO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.PECERA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PECERA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PECERA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
                 case ids.BONUS:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BONUS, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BONUS, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = Nombre;
                     break;
 
@@ -566,87 +566,87 @@ namespace XnaAnimationCreator
                 case ids.NINGUNO:
                     break;
                 case ids.BILLYFLAME:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.FLAMA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.FLAMA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.FLAMA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.BEAM:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BEAM, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BEAM, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.GRANADA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.GRANADA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.GRANADA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.ESTALACTITA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.CITIZEN:
-                    ret = (Character)CharacterPool.GetCharacter(ids.CITIZEN, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.ENERGYBAR:
-                    ret = (Character)CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.SANGRE:
-                    ret = (Character)CharacterPool.GetCharacter(ids.SANGRE, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.SANGRE, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.MOTOQUERO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.CORNUDO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.CORNUDO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.PANCHO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PANCHO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PANCHO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.PENDEJO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PENDEJO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.GORDA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.GORDA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.GORDA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.MOSTAZA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.PEDO:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PEDO, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PEDO, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.PECERA:
-                    ret = (Character)CharacterPool.GetCharacter(ids.PECERA, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.PECERA, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
                 case ids.BONUS:
-                    ret = (Character)CharacterPool.GetCharacter(ids.BONUS, (Game1)ThisGame, this, parentCharacter);
+                    ret = CharacterPool.GetCharacter(ids.BONUS, (Game1)ThisGame, this, parentCharacter);
                     if (ret != null) ret.Nombre = n;
                     break;
 
@@ -687,87 +687,87 @@ namespace XnaAnimationCreator
                     case ids.NINGUNO:
                         break;
                     case ids.BILLYFLAME:
-                        ret = (Character)CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.BILLYFLAME, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.FLAMA:
-                        ret = (Character)CharacterPool.GetCharacter(ids.FLAMA, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.FLAMA, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.BEAM:
-                        ret = (Character)CharacterPool.GetCharacter(ids.BEAM, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.BEAM, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.GRANADA:
-                        ret = (Character)CharacterPool.GetCharacter(ids.GRANADA, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.GRANADA, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.ESTALACTITA:
-                        ret = (Character)CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.ESTALACTITA, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.CITIZEN:
-                        ret = (Character)CharacterPool.GetCharacter(ids.CITIZEN, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.CITIZEN, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.ENERGYBAR:
-                        ret = (Character)CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.ENERGYBAR, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.SANGRE:
-                        ret = (Character)CharacterPool.GetCharacter(ids.SANGRE, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.SANGRE, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.MOTOQUERO:
-                        ret = (Character)CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.MOTOQUERO, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.CORNUDO:
-                        ret = (Character)CharacterPool.GetCharacter(ids.CORNUDO, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.CORNUDO, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.PANCHO:
-                        ret = (Character)CharacterPool.GetCharacter(ids.PANCHO, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.PANCHO, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.PENDEJO:
-                        ret = (Character)CharacterPool.GetCharacter(ids.PENDEJO, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.PENDEJO, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.GORDA:
-                        ret = (Character)CharacterPool.GetCharacter(ids.GORDA, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.GORDA, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.MOSTAZA:
-                        ret = (Character)CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.MOSTAZA, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.PEDO:
-                        ret = (Character)CharacterPool.GetCharacter(ids.PEDO, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.PEDO, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.PECERA:
-                        ret = (Character)CharacterPool.GetCharacter(ids.PECERA, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.PECERA, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 
                     case ids.BONUS:
-                        ret = (Character)CharacterPool.GetCharacter(ids.BONUS, (Game1)ThisGame, this, parentCharacter);
+                        ret = CharacterPool.GetCharacter(ids.BONUS, (Game1)ThisGame, this, parentCharacter);
                         if (ret != null) ret.Nombre = n;
                         break;
 

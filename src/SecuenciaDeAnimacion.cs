@@ -91,11 +91,11 @@ namespace XnaAnimationCreator
 			// of 0.25.
 			if (inverse)
 			{
-				return (1 - Math.Pow(1 - progress, (double)pow));
+				return (1 - Math.Pow(1 - progress, pow));
 			}
 			else
 			{
-				return (Math.Pow((double)progress, (double)pow));
+				return (Math.Pow(progress, pow));
 			}
 		}
 

@@ -564,7 +564,7 @@ namespace XnaAnimationCreator
 
         public double GetDistance(Point p1, Point p2)
         {
-            return (double)Linea.GetDistance(p1, p2);
+            return Linea.GetDistance(p1, p2);
         }
         /// <summary>
         /// A click resolves to a character first, then a flag, then an element. Only the first

@@ -477,7 +477,7 @@ namespace XnaAnimationCreator
                                 }
                             }
 
-                            Vector2 drawPointReal = XNAMap.ConvertirCoordenadasVirtualesAReales(new Vector2((float)(p1.X * (float)CharacterScale) + m_Position.X, (float)(p1.Y * (float)CharacterScale) + m_Position.Y), ScreenCenter,
+                            Vector2 drawPointReal = XNAMap.ConvertirCoordenadasVirtualesAReales(new Vector2((float)(p1.X * CharacterScale) + m_Position.X, (float)(p1.Y * CharacterScale) + m_Position.Y), ScreenCenter,
                                  Scroll, Zoom * Parallax);
 
                             Rectangle srcRect = s.SourceRect;
@@ -496,7 +496,7 @@ namespace XnaAnimationCreator
                             }
 
                             spriteBatch.Draw(t, new Vector2((float)drawPointReal.X, (float)drawPointReal.Y), srcRect, new Color((float)chr.TintRed, (float)chr.TintGreen, (float)chr.TintBlue, (float)linea.Opacity),
-                                (float)rads, new Vector2(xOffset, linea.imagenOffsetXY.Y), new Vector2((float)(Zoom * CharacterScale * linea.ScaleXImagen), (float)(Zoom * CharacterScale * linea.ScaleYImagen)), En, (float)linea.zOrder);
+                                rads, new Vector2(xOffset, linea.imagenOffsetXY.Y), new Vector2((float)(Zoom * CharacterScale * linea.ScaleXImagen), (float)(Zoom * CharacterScale * linea.ScaleYImagen)), En, (float)linea.zOrder);
                         }
                     }
                 // After each active line, the batch is restarted in non-premultiplied mode if an
