@@ -2000,8 +2000,7 @@ namespace XnaAnimationCreator {
             m_SecPlayer.PositionX = ( int ) PositionX;
             m_SecPlayer.PositionY = ( int ) PositionY;
             m_SecPlayer.CharacterScale = ( float ) CharacterScale;
-            bool flipHo = false;
-            m_SecPlayer.DrawFrame( spriteBatch, this.Parallax, flipHo, this );
+            m_SecPlayer.DrawFrame( spriteBatch, this.Parallax, false, this );
         }
 
         public virtual void SendMessage( Character sender, string mesage, int iParam, string sParam )

@@ -35,7 +35,6 @@ namespace XnaAnimationCreator
         /// </summary>
         public bool DoesHitpointCollide(HitPoint h1, HitPoint h2)
         {
-            Linea.GetDistance(h1.Fin, h2.Fin);
             double dx = h1.Fin.X - h2.Fin.X;
             double dy = h1.Fin.Y - h2.Fin.Y;
 

@@ -61,7 +61,7 @@ namespace XnaAnimationCreator
             ComboMonitor.Muertos++;
             if (Rnd.GetInt(1, 3) == 1)
             {
-                Character c = CrearCharacterAtHitpoint(ids.BONUS, idh.TORSO_1);
+                CrearCharacterAtHitpoint(ids.BONUS, idh.TORSO_1);
             }
         }
 
@@ -627,7 +627,7 @@ namespace XnaAnimationCreator
         private void TirarSangre(idh hitPointName)
         {
             // The spawned blood character is not kept.
-            Character chr = CrearCharacterAtHitpoint( ids.SANGRE , hitPointName);
+            CrearCharacterAtHitpoint( ids.SANGRE , hitPointName);
         }
 
         /// <summary>

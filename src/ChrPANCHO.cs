@@ -98,8 +98,7 @@ namespace XnaAnimationCreator
 		public override void OnDie()
 		{
 			ComboMonitor.Muertos++;
-			int n = Rnd.GetInt(1, 3);
-			if (n == 1)
+			if (Rnd.GetInt(1, 3) == 1)
 				CrearCharacterAtHitpoint(ids.BONUS, idh.PECHO);
 		}
 

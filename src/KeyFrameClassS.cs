@@ -87,7 +87,6 @@ namespace XnaAnimationCreator
             GotoKeyFrameLabel = "";
             KeyFrameLabel = ids.NINGUNO;
             GotoKeyframeVeces = 0;
-            new ListaDeHitPoints();
             // A new array is allocated so that slots not present in the file stay inactive.
             m_Lineas = new LineaS[MAX_LINEAS];
             for (int i = 0; i < m_Lineas.Length; i++)

@@ -79,8 +79,6 @@ namespace XnaAnimationCreator
                 {
                     if (hp.IdLineLinkea == l.id)
                     {
-                        double distancia = hp.OffSetAngulo;
-                        double angulo = hp.Angulo;
                         hp.Inicio = inicio;
                         // Rebases the offset against the line's imagenOffsetAngulo rather than its
                         // angle.

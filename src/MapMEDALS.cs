@@ -28,11 +28,7 @@ namespace XnaAnimationCreator
         public override Character GetCharacterPrincipal()
         {
             // No principal character, so callers must handle a null here.
-            Character X;
-
-            X = null;
-
-            return X;
+            return null;
 
         }
 

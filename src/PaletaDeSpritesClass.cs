@@ -217,7 +217,6 @@ namespace XnaAnimationCreator
                 Imagenes.ClearList();
                 Categorias.Clear();
 
-                Textura t = new Textura();
                 SpriteClass s = new SpriteClass();
                 s.PaletaDeSprites = this;
                 SpriteAnim anim = new SpriteAnim();

@@ -105,7 +105,6 @@ namespace XnaAnimationCreator
 				_dicSI.Add(nombre, idint);
 				_dicIS.Add(idint, nombre);
 			}
-			totalcuadros++;
 		}
 	}
 }

@@ -333,7 +333,6 @@ namespace XnaAnimationCreator
 
         public void SendMessageToMap(string map, string msg)
         {
-            XNAMap mp = XnaGeneral.GetMap(map);
             SendMessageToMap(map, msg, 0, "");
         }
 

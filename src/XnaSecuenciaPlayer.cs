@@ -245,9 +245,6 @@ namespace XnaAnimationCreator
             MovePosInSameDeltaThatRefPoint = false;
 
             HitPoints = new ListaDeHitPoints();
-            // Assigning Zoom to itself leaves it at the default float value of 0 unless a caller
-            // sets it.
-            Zoom = Zoom;
             CharacterScale = 1f;
 
         }
@@ -595,7 +592,6 @@ namespace XnaAnimationCreator
                 t = Paleta.Imagenes.GetTextura(s.NombreDeImagen).Textura2D;
 
                 float rads = 0;
-                rads = (float)(linea.Angulo - linea.imagenOffsetAngulo + m_refAngle);
                 rads = (float)(linea.Angulo - linea.imagenOffsetAngulo + m_refAngle);
                 if (invertH)
                 {
