@@ -253,9 +253,9 @@ namespace XnaAnimationCreator
 		{
 			this.Paleta = new PaletaDeSpritesClass();
 			this.m_claseDeCharacter = (ids)r.ReadInt32();
-			string janidle = "";
-			janidle = r.ReadString();
-			janidle = r.ReadString();
+			string sinUso = "";
+			sinUso = r.ReadString();
+			sinUso = r.ReadString();
 			this.m_id = r.ReadInt32();
 			// The palette loads before any sequence, because each sequence and keyframe takes this
 			// palette as it reads.

@@ -120,9 +120,9 @@ namespace XnaAnimationCreator
         /// </summary>
         public static ChrSANGRE GetSangre(Microsoft.Xna.Framework.Game game, XNAMap mapa, Character parent)
         {
-            int Citizens = _sangre.Length;
+            int cantidad = _sangre.Length;
             ChrSANGRE rst = null;
-            for (int i = 0; i < Citizens; i++)
+            for (int i = 0; i < cantidad; i++)
             {
                 if (_sangre[i].IsDead == true)
                 {
@@ -142,7 +142,7 @@ namespace XnaAnimationCreator
         public static Character GetCharacter(ids clase, Microsoft.Xna.Framework.Game game, XNAMap mapa, Character parent)
         {
             Inicializar((Game1)game, mapa);
-            int Citizens;
+            int cantidad;
             // The typed arrays are assigned to Character[] through array covariance. This method
             // only reads from them.
             Character[] vectorCh = null;
@@ -212,11 +212,11 @@ namespace XnaAnimationCreator
             }
             if (vectorCh == null)
                 return null;
-            Citizens = vectorCh.Length;
+            cantidad = vectorCh.Length;
             Character rst = null;
             // The first dead entry wins, with Revive before Reset as in GetSangre. The method
             // returns null when every entry is active, e.g. a 21st stalactite while 20 are live.
-            for (int i = 0; i < Citizens; i++)
+            for (int i = 0; i < cantidad; i++)
             {
                 if (vectorCh[i].IsDead == true)
                 {

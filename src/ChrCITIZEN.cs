@@ -139,14 +139,14 @@ namespace XnaAnimationCreator
 
                 // Setting Character also picks up the map and builds the AIHelper, so the
                 // character's Mapa must already be set at this point.
-                AICitizen cti = new AICitizen();
-                cti.Character = this;
+                AICitizen ai = new AICitizen();
+                ai.Character = this;
                 
                 // Patrol uses the map flags FLAG1 and FLAG2.
-                cti.PatrolFlags.Add(ids.FLAG1);
-                cti.PatrolFlags.Add(ids.FLAG2);
+                ai.PatrolFlags.Add(ids.FLAG1);
+                ai.PatrolFlags.Add(ids.FLAG2);
 
-                this.AI = cti;
+                this.AI = ai;
 
             
             }
@@ -604,8 +604,8 @@ namespace XnaAnimationCreator
         /// </summary>
         private void CheckHitSeguido()
         {
-            TimeSpan dd = _gameTime.TotalGameTime;
-            if (dd.TotalSeconds - _lastHit <= 1.0)
+            TimeSpan ahora = _gameTime.TotalGameTime;
+            if (ahora.TotalSeconds - _lastHit <= 1.0)
             {
                 _hitSeguido++;
                 if (_hitSeguido >= 2)
@@ -1103,7 +1103,7 @@ namespace XnaAnimationCreator
 
         #endregion
 
-        #region inxi3
+        #region EjecuteInEachFrame
 
         /// <summary>
         /// Per-frame checks driven by input keys. Some of them (walking, jumping) must run every

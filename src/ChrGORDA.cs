@@ -278,7 +278,7 @@ namespace XnaAnimationCreator
 			}
 
             // Read once so every branch below uses the same airborne state.
-            bool onF = IsOnAir;
+            bool enAire = IsOnAir;
 
             // While invulnerable, only a different attack kind can land; this stops one attack
             // from hitting on every frame it overlaps.
@@ -301,7 +301,7 @@ namespace XnaAnimationCreator
                 _lastHitAttack = attack.Name;
 
 
-                if (attack.Is(att.SOCOTROCO_AEREO)&&onF)
+                if (attack.Is(att.SOCOTROCO_AEREO)&&enAire)
                 {
                     Invencible = true;
                     Impulse(-5.0, 20.0, true);
@@ -323,7 +323,7 @@ namespace XnaAnimationCreator
                     Transition(ids.GOLPEADO2, ids.CLAVADO_MORTAL, 3);
                     Energy -= 30;
                     ComboMonitor.GotHit(this);
-                }else if (onF && attack.Is(att.ESTOCADA_AL_PISO) )
+                }else if (enAire && attack.Is(att.ESTOCADA_AL_PISO) )
                 {
                     Invencible = true;
                     IsInTransition = false;
@@ -337,7 +337,7 @@ namespace XnaAnimationCreator
 
 
                 }
-                else if (!onF)
+                else if (!enAire)
                 { FaceLeft = chr.Position.X < Position.X; }
 
                 if (attack.Is(att.GOLPE_DESLIZANTE))
@@ -387,7 +387,7 @@ namespace XnaAnimationCreator
                 }
                 // In the air a beam only pushes the body back, with no damage and no hit
                 // animation.
-                if (onF && attack.Is(att.BEAM))
+                if (enAire && attack.Is(att.BEAM))
                 {
                     Impulse(-2.0, -3, true);
                     IsInTransition = false;

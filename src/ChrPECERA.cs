@@ -58,14 +58,14 @@ namespace XnaAnimationCreator
 
 			LimitMap.Add(idl.LIMITE);
 
-            AttackInfoClass att;
+            AttackInfoClass attack;
             // Hits only the hero's own hitpoint, not every hitpoint, and lands even while the
             // target is invincible.
-            att = CrearAttack(XnaAnimationCreator.att.PECERA);
-            att.HitAll = false;
-			att.AddHitpoint(idh.PECERA);
-			att.HitInvencible = true;
-			Attacks.Add(att); 
+            attack = CrearAttack(att.PECERA);
+            attack.HitAll = false;
+			attack.AddHitpoint(idh.PECERA);
+			attack.HitInvencible = true;
+			Attacks.Add(attack); 
 
 		} 
 		//----------------------------------------------------------------------------------------------

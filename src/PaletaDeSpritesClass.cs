@@ -382,32 +382,32 @@ namespace XnaAnimationCreator
         /// Gives the SpriteArray index for a sprite name, ignoring case, and throws if it is
         /// absent.
         /// </summary>
-        public int GetIdOfSprite(string FileName)
+        public int GetIdOfSprite(string nombreDeSprite)
         {
             for (int i = 0; i < SpriteArray.Length; i++)
             {
-                if (SpriteArray[i] != null && string.Compare(FileName, SpriteArray[i].NombreDeSprite, StringComparison.OrdinalIgnoreCase) == 0)
+                if (SpriteArray[i] != null && string.Compare(nombreDeSprite, SpriteArray[i].NombreDeSprite, StringComparison.OrdinalIgnoreCase) == 0)
                 {
                     return i;
                 }
             }
-            throw (new Exception("sprite '" + FileName + "' no encontrado"));
+            throw (new Exception("sprite '" + nombreDeSprite + "' no encontrado"));
         }       
-        public SpriteClass BuscarSpritePorNombre(string FileName)
+        public SpriteClass BuscarSpritePorNombre(string nombreDeSprite)
         {
             SpriteClass retVal=null;
-            if (Sprites.ContainsKey(FileName))
+            if (Sprites.ContainsKey(nombreDeSprite))
             {
-                retVal = Sprites[FileName];
+                retVal = Sprites[nombreDeSprite];
             }
             return retVal;            
         }
-        public SpriteAnim BuscarSpriteAnimPorNombre(string FileName)
+        public SpriteAnim BuscarSpriteAnimPorNombre(string nombreDeAnimacion)
         {
             SpriteAnim retVal=null;
-            if (Animaciones.ContainsKey(FileName))
+            if (Animaciones.ContainsKey(nombreDeAnimacion))
             {
-                retVal = Animaciones[FileName];
+                retVal = Animaciones[nombreDeAnimacion];
             }
             return retVal;        
         }

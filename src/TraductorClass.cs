@@ -94,9 +94,9 @@ namespace XnaAnimationCreator
 			// Clears only the string-to-number map; a number already in the other map makes Add
 			// throw on a duplicate key. _count is not restored, so Add after a load may reuse
 			// numbers that were read.
-			int totalcuadros = r.ReadInt32();
+			int cantidad = r.ReadInt32();
 			_dicSI.Clear();
-			for (int i = 0; i < totalcuadros; i++)
+			for (int i = 0; i < cantidad; i++)
 			{
 				int idint;
 				string nombre;

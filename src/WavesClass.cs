@@ -30,44 +30,44 @@ namespace XnaAnimationCreator
         /// </summary>
         public ids GetNextCharacter()
         {
-            ids asd = ids.NINGUNO;
+            ids siguiente = ids.NINGUNO;
             // _count keeps rising across calls, which is why the rotation continues where it
             // stopped; Wave is a struct, so a copy advances independently.
-            while (!IsCompleted() && asd == ids.NINGUNO)
+            while (!IsCompleted() && siguiente == ids.NINGUNO)
             {
                 if (_count%6 == 0 && Citizens > 0)
                 {
                     Citizens--;
-                    asd = ids.CITIZEN;
+                    siguiente = ids.CITIZEN;
                 }
                 if (_count%6 == 1 && Pendejos > 0)
                 {
                     Pendejos--;
-                    asd = ids.PENDEJO;
+                    siguiente = ids.PENDEJO;
                 }
                 if (_count%6 == 2 && Motoqueros > 0)
                 {
                     Motoqueros--;
-                    asd = ids.MOTOQUERO;
+                    siguiente = ids.MOTOQUERO;
                 }
                 if (_count%6 == 3 && Panchos > 0)
                 {
                     Panchos--;
-                    asd = ids.PANCHO;
+                    siguiente = ids.PANCHO;
                 }
                 if (_count%6 == 4 && Gordas > 0)
                 {
                     Gordas--;
-                    asd = ids.GORDA;
+                    siguiente = ids.GORDA;
                 }
                 if (_count%6 == 5 && Cornudos > 0)
                 {
                     Cornudos--;
-                    asd = ids.CORNUDO;
+                    siguiente = ids.CORNUDO;
                 }
                 _count++;
             }
-            return asd;
+            return siguiente;
         }
     }
 

@@ -268,8 +268,8 @@ namespace XnaAnimationCreator
         public Character GetCharacterAtScreenPoint(Point punto)
         {
             Point PuntoConScroll = new Point(m_scroll.X + punto.X, m_scroll.Y + punto.Y);
-            var Elements = (from element in this.Characters.Values orderby element.ZOrder select element);
-            foreach (Character Chr in Elements)
+            var chrOrdenados = (from element in this.Characters.Values orderby element.ZOrder select element);
+            foreach (Character Chr in chrOrdenados)
             {
                 if (Chr.DoesPointIntersectBoundBox(PuntoConScroll))
                 {
@@ -984,9 +984,9 @@ namespace XnaAnimationCreator
                 spriteBatch.Begin();
             }
             ComboMonitor.Draw(spriteBatch);
-            foreach (CEnergyBar chr in EnergyBars.Values)
+            foreach (CEnergyBar bar in EnergyBars.Values)
             {
-                chr.Draw(spriteBatch);
+                bar.Draw(spriteBatch);
             }
             Hud.Draw(spriteBatch);
             DrawAfter(spriteBatch);
@@ -1468,7 +1468,7 @@ namespace XnaAnimationCreator
             double escalaY = (double)Box.Height / (double)(TotY - 1);
             int X = 0, Y = 0;
 
-            double oldLX, L_X, L_Y, oldL_X = 0;
+            double oldL_Y, L_X, L_Y, oldL_X = 0;
 
             const byte Pared = 88;
             foreach (Piso.Segmento seg in this.Pisos.Segmentos)
@@ -1481,16 +1481,16 @@ namespace XnaAnimationCreator
                     if (seg.P1.Y < seg.P2.Y)
                     {
                         L_Y = seg.P1.Y;
-                        oldLX = seg.P2.Y;
+                        oldL_Y = seg.P2.Y;
                     }
                     else
                     {
                         L_Y = seg.P2.Y;
-                        oldLX = seg.P1.Y;
+                        oldL_Y = seg.P1.Y;
                     }
 
                     X = (int)((L_X - Box.X) / escalaX);
-                    while (L_Y < oldLX)
+                    while (L_Y < oldL_Y)
                     {
                         Y = (int)((L_Y - Box.Y) / escalaY);
                         if (X >= 0 && X < TotX && Y >= 0 && Y < TotY)
@@ -1802,8 +1802,8 @@ namespace XnaAnimationCreator
             // distance 100 from (10,20) ends the ray at (110,20).
             Vector2 posEmReta = new Vector2(p1.X + Convert.ToSingle(Math.Cos(angle) * distance), p1.Y + Convert.ToSingle(Math.Sin(angle) * distance));
             List<CharacterGolpeado> charactersGolpeados = new List<CharacterGolpeado>();
-            bool golpeo0 = false;
-            bool golpeo1 = false;
+            bool golpeoPiso = false;
+            bool golpeoCharacter = false;
             foreach (Character ch in this.Characters.Values)
             {
                 // The shooter and its own team are skipped, so friendly hit points never stop the
@@ -1844,7 +1844,7 @@ namespace XnaAnimationCreator
 
                 chr = closestToChr.Character;
                 hitpoint = closestToChr.Hitpoint;
-                golpeo1 = true;
+                golpeoCharacter = true;
             }
 
 
@@ -1873,13 +1873,13 @@ namespace XnaAnimationCreator
                     break;
                 }
 
-                golpeo0 = true;
+                golpeoPiso = true;
             }
-            if (golpeo1 && !golpeo0) return EnumGolpeoRayo.Character;
-            if (golpeo0 && !golpeo1) return EnumGolpeoRayo.Piso;
-            if (golpeo1)
+            if (golpeoCharacter && !golpeoPiso) return EnumGolpeoRayo.Character;
+            if (golpeoPiso && !golpeoCharacter) return EnumGolpeoRayo.Piso;
+            if (golpeoCharacter)
             {
-                if (golpeo0)
+                if (golpeoPiso)
                 {
                     // Both a character and a segment were hit, so the result comes from comparing
                     // their squared distances from the ray origin. The character's distance is
