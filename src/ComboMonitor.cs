@@ -29,7 +29,7 @@ namespace XnaAnimationCreator {
         /// Holds 1000 scores that GetRanking walks from index 0 upward. A rank is the first slot
         /// the score beats, so the list is expected in descending order.
         /// </summary>
-        static int[] _allRankings = new int[1000];
+        static int[] _allRankings = new int[SaveGameClass.ENTRY_COUNT];
         public static int[] AllRankings {
             get { return _allRankings; }
         }

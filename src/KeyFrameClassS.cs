@@ -11,7 +11,7 @@ namespace XnaAnimationCreator
     /// </summary>
     public struct KeyFrameClassS
     {
-        public const int MAX_LINEAS = 71;
+        public const int MAX_LINEAS = KeyFrameClass.MAX_LINEAS;
         public int FramesEntreKeyFrames { get; set; }
         public int NumeroFrameEmpieza { get; set; }
         public Microsoft.Xna.Framework.Point NewPosReferencePoint { get; set; }
@@ -115,7 +115,7 @@ namespace XnaAnimationCreator
             int hCount = b.ReadInt32();
             // Hit points are stored in slots indexed by their Id, so each Id must be below 63. A
             // later entry with the same Id replaces the earlier one.
-            Hitpoints = new HitPointS[63];
+            Hitpoints = new HitPointS[ListaDeHitPoints.MAX_HITPOINTS];
             for (int i = 0; i < hCount; i++)
             {
                 HitPointS h = new HitPointS();
