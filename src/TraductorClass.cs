@@ -91,11 +91,12 @@ namespace XnaAnimationCreator
 		/// <param name="r"></param>
 		public void ReadInfoFromFileBinary(System.IO.BinaryReader r)
 		{
-			// Clears only the string-to-number map; a number already in the other map makes Add
-			// throw on a duplicate key. _count is not restored, so Add after a load may reuse
-			// numbers that were read.
+			// Both maps are replaced by the file's pairs, and Add after a load goes on from the
+			// count that was written.
 			int cantidad = r.ReadInt32();
 			_dicSI.Clear();
+			_dicIS.Clear();
+			_count = cantidad;
 			for (int i = 0; i < cantidad; i++)
 			{
 				int idint;

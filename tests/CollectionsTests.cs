@@ -16,10 +16,15 @@ namespace XnaAnimationCreator.Tests
             t.WriteInfoInFileBinary(new BinaryWriter(ms));
             ms.Position = 0;
             TraductorClass leido = new TraductorClass();
+            leido.Add("viejo0");
+            leido.Add("viejo1");
+            leido.Add("viejo2");
             leido.ReadInfoFromFileBinary(new BinaryReader(ms));
             Assert.Equal(0, leido.GetId("QUIETO"));
             Assert.Equal("caminando", leido.GetString(1));
             Assert.False(leido.Exists(2));
+            // A name added after the load takes the next number.
+            Assert.Equal(2, leido.Add("saltando"));
         }
 
         [Fact]
