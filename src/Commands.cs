@@ -370,9 +370,11 @@ namespace XnaAnimationCreator
         {
             for (int i = 0; i < _items.Count; i++)
             {
-                // An item with the same name but a different instance replaces the stored one and
-                // raises removed then added; adding new names raises no event.
-                if ((arg.Name == _items[i].Name)&&((object)arg!=(object)_items[i]))
+                // The instance already stored changes nothing; another instance with the same name
+                // replaces the stored one and raises removed then added.
+                if ((object)arg == (object)_items[i])
+                    return;
+                if (arg.Name == _items[i].Name)
                 {
                     if (OnItemRemoved != null)
                         OnItemRemoved(_items[i]);
@@ -383,15 +385,20 @@ namespace XnaAnimationCreator
                 }
             }
             _items.Add(arg);
+            if (OnItemAdded != null)
+                OnItemAdded(arg);
         }
         public void Remove(string name)
         {
             for (int i = _items.Count - 1; i >= 0; i--)
             {
-                // Removing by name ignores case and raises no OnItemRemoved, unlike Remove(T),
-                // which compares names exactly.
+                // Removing by name ignores case, unlike Remove(T), which compares names exactly.
                 if (String.Compare(_items[i].Name, name, true) == 0)
+                {
+                    if (OnItemRemoved != null)
+                        OnItemRemoved(_items[i]);
                     _items.RemoveAt(i);
+                }
             }
         }
         public void Remove(T arg)

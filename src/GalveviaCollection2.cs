@@ -81,9 +81,10 @@ namespace XnaAnimationCreator
             // never holds two items with the same exact name.
             for (int i = 0; i < _items.Count; i++)
             {
-                // Adding the very instance that is already stored matches no entry here and falls
-                // through to the append below, so that instance ends up listed twice.
-                if (arg.Name == _items[i].Name && !object.ReferenceEquals(arg, _items[i]))
+                // Adding the very instance that is already stored changes nothing.
+                if (object.ReferenceEquals(arg, _items[i]))
+                    return;
+                if (arg.Name == _items[i].Name)
                 {
                     // Both events fire before the slot is overwritten, so a removed handler still
                     // sees the old item at index i.
@@ -95,8 +96,9 @@ namespace XnaAnimationCreator
                     return;
                 }
             }
-            // A new name is appended without raising OnItemAdded; only a replacement raises it.
             _items.Add(arg);
+            if (OnItemAdded != null)
+                OnItemAdded(arg);
         }
 
         /// <summary>
@@ -109,9 +111,10 @@ namespace XnaAnimationCreator
             // removes every match rather than only the first.
             for (int i = _items.Count - 1; i >= 0; i--)
             {
-                // This overload raises no OnItemRemoved event, unlike Remove(T) and Compact.
                 if (string.Compare(_items[i].Name, name, StringComparison.OrdinalIgnoreCase) == 0)
                 {
+                    if (OnItemRemoved != null)
+                        OnItemRemoved(_items[i]);
                     _items.RemoveAt(i);
                 }
             }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -40,6 +41,30 @@ namespace XnaAnimationCreator.Tests
             Assert.Equal(2, leidos.Count);
             Assert.True(leidos["MAPA"].NombreSprite == "SPRITE2" && !leidos["MAPA"].PlayerStartsWithItem);
             Assert.True(leidos.Exist("llave"));
+        }
+
+        [Fact]
+        public void AStoredItemAddedAgainIsKeptOnceAndEveryAddAndRemoveIsAnnounced()
+        {
+            List<string> avisos = new List<string>();
+            GalveviaCollection2<LineException> excepciones = new GalveviaCollection2<LineException>();
+            excepciones.OnItemAdded += e => avisos.Add("+" + e.Name);
+            excepciones.OnItemRemoved += e => avisos.Add("-" + e.Name);
+            LineException cara = new LineException(idl.CARA);
+            excepciones.Add(cara);
+            excepciones.Add(cara);
+            Assert.Equal(1, excepciones.Count);
+            excepciones.Remove("cara");
+            GalveviaCollection<InventoryItem> items = new GalveviaCollection<InventoryItem>();
+            items.OnItemAdded += i => avisos.Add("+" + i.Name);
+            items.OnItemRemoved += i => avisos.Add("-" + i.Name);
+            InventoryItem llave = new InventoryItem("llave", "", "paleta", "sprite", true, "");
+            items.Add(llave);
+            items.Add(llave);
+            Assert.Equal(1, items.Count);
+            items.Remove("llave");
+            Assert.Equal(new[] { "+CARA", "-CARA", "+LLAVE", "-LLAVE" }, avisos);
+            Assert.Equal(0, excepciones.Count + items.Count);
         }
 
         [Fact]
