@@ -257,6 +257,9 @@ namespace XnaAnimationCreator
            c._boundCircle = _boundCircle;
            c.Traductor = Traductor;
            c.KeyFrameLabel = KeyFrameLabel;
+           c.GotoKeyFrameLabel = GotoKeyFrameLabel;
+           c.GotoKeyframeVeces = GotoKeyframeVeces;
+           c.InvertidoHorizontal = InvertidoHorizontal;
            c.LineZOrder = LineZOrder;
          
            return c;
@@ -303,6 +306,9 @@ namespace XnaAnimationCreator
            // two lines below.
            this.Position = k.Position;
            KeyFrameLabel = k.KeyFrameLabel;
+           GotoKeyFrameLabel = k.GotoKeyFrameLabel;
+           GotoKeyframeVeces = k.GotoKeyframeVeces;
+           InvertidoHorizontal = k.InvertidoHorizontal;
            _boundCircle = k._boundCircle;
            _boundBox = k._boundBox;
            this.Hitpoints.CopyFrom(k.Hitpoints);
@@ -343,6 +349,9 @@ namespace XnaAnimationCreator
            this.Traductor = k.Traductor;
            this.Position = k.Position;
            KeyFrameLabel = k.KeyFrameLabel;
+           GotoKeyFrameLabel = k.GotoKeyFrameLabel;
+           GotoKeyframeVeces = k.GotoKeyframeVeces;
+           InvertidoHorizontal = k.InvertidoHorizontal;
            _boundCircle = k._boundCircle;
            _boundBox = k._boundBox;
            this.Hitpoints.CopyFrom(k.Hitpoints);

@@ -173,6 +173,9 @@ namespace XnaAnimationCreator
             c._boundCircle = _boundCircle;
             c.Traductor = Traductor;
             c.KeyFrameLabel = KeyFrameLabel;
+            c.GotoKeyFrameLabel = GotoKeyFrameLabel;
+            c.GotoKeyframeVeces = GotoKeyframeVeces;
+            c.InvertidoHorizontal = InvertidoHorizontal;
             return c;
         }
 

@@ -95,6 +95,21 @@ namespace XnaAnimationCreator.Tests
             Assert.True(ReadSequences(ids.PANCHO)[ids.QUIETO][0].m_Lineas[(int)idl.CABEZA].Activo);
         }
 
+        [Fact]
+        public void CopiesOfAKeyFrameKeepItsGotoAndItsFlip()
+        {
+            KeyFrameClassS leido = ReadSequences(ids.CITIZEN)[ids.QUIETO][0];
+            leido.GotoKeyFrameLabel = "START";
+            leido.GotoKeyframeVeces = 2;
+            leido.InvertidoHorizontal = true;
+            KeyFrameClass desdeLeido = new KeyFrameClass();
+            desdeLeido.CopyFrom(leido);
+            KeyFrameClass desdeCopia = new KeyFrameClass();
+            desdeCopia.CopyFrom(leido.GetCopy().GetCopy());
+            foreach (KeyFrameClass k in new[] { leido.GetCopy(), desdeLeido, desdeCopia })
+                Assert.True(k.GotoKeyFrameLabel == "START" && k.GotoKeyframeVeces == 2 && k.InvertidoHorizontal);
+        }
+
         [NeedsDisplayFact]
         public void PoolLoadsEveryCharacterAndAStaffBlowTakesAnEnemysEnergy()
         {
