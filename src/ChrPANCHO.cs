@@ -397,7 +397,6 @@ namespace XnaAnimationCreator
 					{
 						Descongelar();
 						_atontado = 4;
-						_haSidoAtontado = true;
 						Transition(ids.ATONTADO, ids.START, 3);
 						return;
 					}
@@ -755,7 +754,10 @@ namespace XnaAnimationCreator
 			if (AnimationName == ids.ATONTADO)
 			{
 				if (FrameReached == ids.START)
+				{
 				    Invencible = false;
+				    _haSidoAtontado = true;
+				}
 				if (KeyFrameNumber == 1)
 				    Invencible = false;
 				if (KeyFrameNumber == 2)

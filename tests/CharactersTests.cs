@@ -172,15 +172,21 @@ namespace XnaAnimationCreator.Tests
         {
             GameThread.Run(game =>
             {
+                ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Easy;
                 Juego.Get.LoadMap("NIVEL2");
+                // No difficulty cap matches Tutorial, so no wave comes: a citizen's kick hits PANCHO too, and
+                // a hit lets him be stunned again.
+                ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Tutorial;
                 XNAMap map = Juego.Get.MapaCargado;
                 Character billy = map.GetCharacterPrincipal();
                 Character pancho = map.CrearCharacter(ids.PANCHO, "PANCHO_T");
                 pancho.Position = new Point(billy.Position.X + 300, billy.Position.Y);
                 pancho.Energy = 20;
+                // His energy falls while he is still on his way into idle; the stun must come all the same.
+                pancho.Transition(ids.QUIETO, ids.START, 5);
                 int stuns = 0;
                 ids before = pancho.NombreSecuenciaActual;
-                for (int frame = 0; frame < 300; frame++)
+                for (int frame = 0; frame < 600; frame++)
                 {
                     XNAInput.VP1 = new XNAInput.PadInfo { IsConnected = true, LB = frame == 0 };
                     XnaGeneral.GameTime = new GameTime(TimeSpan.FromSeconds(frame / 60.0), TimeSpan.FromSeconds(1 / 60.0));
@@ -188,6 +194,7 @@ namespace XnaAnimationCreator.Tests
                     if (pancho.NombreSecuenciaActual == ids.ATONTADO && before != ids.ATONTADO) stuns++;
                     before = pancho.NombreSecuenciaActual;
                 }
+                ComboMonitor.Dificultad = ComboMonitor.enumDificultad.Easy;
                 Assert.Equal(1, stuns);
             });
         }
